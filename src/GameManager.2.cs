@@ -71,27 +71,33 @@ public class Reward
 //账户基本资料
 public class Account
 {
-	public int 	coin;//金币
-	public int 	diamond;//钻石
-	public int 	accountlv;//等级
+	public int 	coin = 0;//金币
+	public int 	diamond = 0;//钻石
+	public int 	accountlv = 0;//等级
 	public int 	power;//体力
 	public DateTime powerRecoverTime = new DateTime();	//服务器记录的体力恢复时间点
 	public DateTime powerRecoverBeginTime = new DateTime();	//开始恢复的时间
 	public List<int> guide = new List<int>();
-	public int rank;
-	public int rankstar; 
-	public int isAIBattling;
+	/// <summary>
+	/// Rank starts at 1 in play. MinusRank and MinusRankStar never go below it.
+	/// </summary>
+	public int rank = 0;
+	public int rankstar = 0; 
+	/// <summary>
+	/// 1 while an AI battle is running. Init charges a lost star if the game starts with 1.
+	/// </summary>
+	public int isAIBattling = 0;
 	public string logindate;
 	public string nickname;
 	public string uid;
-	public int freemopupcount;
-	public string action;
+	public int freemopupcount = 0;
+	public string action = "";
 	public List<int> teamlist = new List<int>();
 	public string cdk_uid;
-	public string AccountID;
-	public int teamRedPoint;
+	public string AccountID = "";
+	public int teamRedPoint = 0;
 
-	public int highestRank;
+	public int highestRank = 0;
 }
 
 //英雄 为了减少传输，存储数据属性从英雄信息校准过了
@@ -139,8 +145,8 @@ public class EquipSave
 	public int id;								//装备类型id
 	public int lv;								//装备等级
 	public int step;							//装备精炼程度
-	public int host;							//持有者
-	public int hostpos;							//持有者中的装备位置ID
+	public int host = 0;						//持有者
+	public int hostpos = 0;						//持有者中的装备位置ID
 
 	private EquipInfo equipInfo = null;
 
@@ -168,6 +174,13 @@ public class EquipSave
 	{
 		EquipAddition e = GameManager.GetInstance ().GetEquipAddition (GetInfo (), step);
 		return e;
+	}
+
+	public bool IsWear()
+	{
+		if (host == 0)
+			return false;
+		return true;
 	}
 }
 
