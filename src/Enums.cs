@@ -10,19 +10,20 @@ public enum Quality
 }
 
 /// <summary>
-/// What a Reward gives. The three typed pieces carry a Quality as id and are display-only.
+/// What a Reward gives (stored as these numbers in hylmdata.db). The three typed pieces carry a
+/// Quality as id and are display-only: LocalData.GetLevelReward turns them into EquipPiece.
 /// </summary>
 public enum RewardType
 {
-    Coin,
-    Diamond,
-    EquipPiece,
-    Equip,
-    Hero,
-    Power,
-    ArmsEquipPiece,
-    ArmorEquipPiece,
-    OrnamentsEquipPiece
+    Coin = 1,
+    Diamond = 2,
+    EquipPiece = 3,
+    Equip = 4,
+    Hero = 5,
+    Power = 6,
+    ArmsEquipPiece = 7,
+    ArmorEquipPiece = 8,
+    OrnamentsEquipPiece = 9
 }
 
 /// <summary>
@@ -49,55 +50,64 @@ public enum EquipType
 }
 
 /// <summary>
-/// The stat an equipment addition raises.
+/// The stat an equipment addition raises (stored as these numbers in hylmdata.db).
 /// </summary>
 public enum AdditionType
 {
-    Att,
-    Def,
-    Life,
-    Speed
+    Att = 1,
+    Def = 2,
+    Life = 3,
+    Speed = 4
 }
 
 /// <summary>
-/// Skill kinds: ATTACK is a hero's or monster's special attack, the rest are passive or round-start buffs.
+/// Skill kinds (stored as these numbers in hylmdata.db): ATTACK is an attack (a normal attack, or a
+/// hero's or monster's special attack), the rest are passive or round-start buffs whose strength is
+/// the skill's attackpercent.
 /// </summary>
 public enum SkillType
 {
-    ATTACK,
-    SPUp,
-    StartSP,
-    CritalUp,
-    CritalDmgUp,
-    ReduceDmgUp,
-    FreeSkillUp,
-    ReliveUp,
-    PoisonUp,
-    AGAIN,
-    FINALDmgUp,
-    SELFATTUp,
-    SELFDEFUp,
-    SELFSPEEDUp,
-    RoundStartAttUp,
-    RoundStartDefUp,
-    RoundStartRecoverHp
+    ATTACK = 1,
+    SPUp = 2,
+    StartSP = 3,
+    CritalUp = 4,
+    CritalDmgUp = 5,
+    ReduceDmgUp = 6,
+    FreeSkillUp = 7,
+    ReliveUp = 8,
+    PoisonUp = 9,
+    AGAIN = 10,
+    FINALDmgUp = 11,
+    SELFATTUp = 12,
+    SELFDEFUp = 13,
+    SELFSPEEDUp = 14,
+    RoundStartAttUp = 15,
+    RoundStartDefUp = 16,
+    RoundStartRecoverHp = 17
 }
 
 /// <summary>
-/// What a skill does to its targets (the values the code names).
+/// Whom a skill acts on (stored as these numbers in hylmdata.db): one enemy, the enemies of one line
+/// (struck column by column, front to back), all enemies, or the own side (RECOVER heals it, SHIELD
+/// shields or strengthens it).
 /// </summary>
 public enum AttackType
 {
-    RECOVER,
-    SHIELD
+    SINGLE = 1,
+    LINE = 2,
+    ALL = 3,
+    RECOVER = 4,
+    SHIELD = 5
 }
 
 /// <summary>
-/// Where a unit goes to act (the values the code names).
+/// Where a unit goes to act (stored as these numbers in hylmdata.db): it stays in its place, or it
+/// moves up to its target and back.
 /// </summary>
 public enum StandPosType
 {
-    DONTMOVE
+    DONTMOVE = 1,
+    TARGET = 2
 }
 
 /// <summary>

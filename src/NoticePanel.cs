@@ -1,11 +1,20 @@
 using System;
+using System.Collections.Generic;
+using FairyGUI;
 
 /// <summary>
-/// The message popup: a notice with OK, or a yes/no question that runs onOk on yes.
+/// The message popup above everything: a notice with OK, or a yes/no question that runs onOk on
+/// yes. Its view is Lib's "NoticePanel": the text "title", the buttons "SureBtn" and "CancelBtn",
+/// and the controller "c1" (page 0 one button, page 1 two).
 /// </summary>
 public class NoticePanel : GPanelBase
 {
 	private static NoticePanel _instance;
+	ControlUITVG control;
+	TVBtnG sureBtn;
+	TVBtnG cancelBtn;
+	Action okAction;
+	bool open;
 
 	public static NoticePanel GetInstance()
 	{
@@ -16,9 +25,79 @@ public class NoticePanel : GPanelBase
 		return _instance;
 	}
 
+	public override void Init(GComponent c)
+	{
+		base.Init(c);
+		control = c.displayObject.gameObject.AddComponent<ControlUITVG>();
+		GObject sure = c.GetChild("SureBtn");
+		sure.onClick.Add(SureClick);
+		sureBtn = UIManager.GetInstance().AddTvBtnG(sure);
+		GObject cancel = c.GetChild("CancelBtn");
+		cancel.onClick.Add(CancelClick);
+		cancelBtn = UIManager.GetInstance().AddTvBtnG(cancel);
+	}
+
+	/// <summary>
+	/// Shows msg with OK (twoButtons: OK and Cancel, the focus on Cancel with chooseNo). OK closes
+	/// and then runs onOk; Cancel, and the back key, close (with one button the back key is OK).
+	/// </summary>
 	public void Refresh(string msg, bool twoButtons = false, Action onOk = null, bool chooseNo = false, bool isPay = false)
 	{
-		throw new NotImplementedException("issue 3");
+		Show(true);
+		okAction = onOk;
+		gcom.GetChild("title").text = msg;
+		SetControllerState("c1", twoButtons ? 1 : 0);
+		List<TVBtnG> list = new List<TVBtnG>();
+		list.Add(sureBtn);
+		if (twoButtons)
+			list.Add(cancelBtn);
+		control.backBtn = twoButtons ? cancelBtn : sureBtn;
+		control.refreshButtonsTable(list, list.Count, list.Count, 1, twoButtons && chooseNo ? 1 : 0, 0);
+	}
+
+	void SureClick()
+	{
+		Action act = okAction;
+		Show(false);
+		if (act != null)
+			act();
+	}
+
+	void CancelClick()
+	{
+		Show(false);
+	}
+
+	public override void Show(bool b)
+	{
+		if (b && (gcom == null || transform == null))
+		{
+			UIPackage.AddPackage("ui/Lib");
+			GComponent c = UIPackage.CreateObject("Lib", "NoticePanel").asCom;
+			GRoot.inst.AddChild(c);
+			c.sortingOrder = 1000;
+			Init(c);
+			gcom.fairyBatching = true;
+			gcom.MakeFullScreen();
+		}
+		if (gcom == null)
+			return;
+		base.Show(b);
+		if (b)
+		{
+			if (!open)
+			{
+				open = true;
+				UIControlG.GetInstance().addUI(transform.gameObject);
+			}
+		}
+		else
+		{
+			open = false;
+			okAction = null;
+			UIControlG.GetInstance().closeUI(transform.gameObject);
+			Dispose();
+		}
 	}
 }
 

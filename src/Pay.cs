@@ -23,14 +23,25 @@ public class GSDKpay
 		return _instance;
 	}
 
+	/// <summary>
+	/// The props on sale: three diamond packs, three coin packs (the shop's six, in its order) and
+	/// prop 7, a full refill of 150 stamina.
+	/// </summary>
 	public void Init()
 	{
-		throw new NotImplementedException("issue 8");
+		myPayPropList.Clear();
+		myPayPropList.Add(new PayProp { id = "1", addDiamond = 60, ExchangePrice = 6, ExchangeName = "元" });
+		myPayPropList.Add(new PayProp { id = "2", addDiamond = 300, ExchangePrice = 30, ExchangeName = "元" });
+		myPayPropList.Add(new PayProp { id = "3", addDiamond = 680, ExchangePrice = 68, ExchangeName = "元" });
+		myPayPropList.Add(new PayProp { id = "4", addCoin = 100000, ExchangePrice = 6, ExchangeName = "元" });
+		myPayPropList.Add(new PayProp { id = "5", addCoin = 500000, ExchangePrice = 30, ExchangeName = "元" });
+		myPayPropList.Add(new PayProp { id = "6", addCoin = 1200000, ExchangePrice = 68, ExchangeName = "元" });
+		myPayPropList.Add(new PayProp { id = "7", ExchangePrice = 2, ExchangeName = "元" });
 	}
 
 	public PayProp getProp(int id)
 	{
-		throw new NotImplementedException("issue 8");
+		return myPayPropList.Find(p => p.id == id.ToString());
 	}
 
 	public void CallPay(string propId, Action<PayInfo, PayResultInfo> onResult)

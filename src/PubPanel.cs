@@ -7,6 +7,8 @@ public class PubPanel : GPanelBase
 {
 	private static PubPanel _instance;
 	public ControlUITVG control;
+	//金币召唤价格
+	public int coinPrice = 1000;
 
 	public static PubPanel GetInstance()
 	{
@@ -22,9 +24,13 @@ public class PubPanel : GPanelBase
 		throw new NotImplementedException("issue 7");
 	}
 
+	/// <summary>
+	/// The main menu's summon button shows its red point while the coin covers a coin summon.
+	/// </summary>
 	public void RefreshRedPoint()
 	{
-		throw new NotImplementedException("issue 7");
+		bool can = GameManager.GetInstance().savedata.account.coin >= coinPrice;
+		MainMenu.GetInstance().pubbtn.asCom.GetController("redpoint").selectedIndex = can ? 1 : 0;
 	}
 
 	public void coinBuyAction(bool isGuide)

@@ -1,0 +1,85 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Text;
+using Microsoft.Data.Sqlite;
+
+/// <summary>
+/// Runs the start program (host/) as a player would: its own save folder, remote keys and waits on
+/// standard input, and the screens it prints on standard output.
+/// </summary>
+public class Game : IDisposable
+{
+	public readonly string dataDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+
+	public string SavePath { get { return Path.Combine(dataDir, "hylm", "savedata.db"); } }
+
+	/// <summary>Puts the bundled save in place, with the given Account columns changed.</summary>
+	public Game WithSave(string accountColumns, params object[] values)
+	{
+		Directory.CreateDirectory(Path.GetDirectoryName(SavePath));
+		File.Copy(Path.Combine(AppContext.BaseDirectory, "StreamingAssets", "savedata.db"), SavePath, true);
+		Sql("UPDATE Account SET " + accountColumns, values);
+		return this;
+	}
+
+	/// <summary>A save whose tutorial is done.</summary>
+	public Game WithPlayedSave()
+	{
+		WithSave("Guide='9,1,2,2,2', Team='0,1,0,0,0,0,0,0,0', Power=150, Coin=1200, Diamond=30, LoginDate=$1", DateTime.Now.ToString());
+		Sql("INSERT INTO Hero(ID,Lv,Step) VALUES(1,1,1)");
+		return this;
+	}
+
+	public void Sql(string sql, params object[] values)
+	{
+		using (SqliteConnection c = new SqliteConnection("Data Source=" + SavePath + ";Pooling=False"))
+		{
+			c.Open();
+			SqliteCommand cmd = c.CreateCommand();
+			cmd.CommandText = sql;
+			for (int i = 0; i < values.Length; i++)
+				cmd.Parameters.AddWithValue("$" + (i + 1), values[i]);
+			cmd.ExecuteNonQuery();
+		}
+	}
+
+	public object Query(string sql)
+	{
+		using (SqliteConnection c = new SqliteConnection("Data Source=" + SavePath + ";Pooling=False"))
+		{
+			c.Open();
+			SqliteCommand cmd = c.CreateCommand();
+			cmd.CommandText = sql;
+			return cmd.ExecuteScalar();
+		}
+	}
+
+	/// <summary>Plays the lines and returns everything the program printed, screen by screen.</summary>
+	public string Play(params string[] lines)
+	{
+		ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\"");
+		start.RedirectStandardInput = true;
+		start.RedirectStandardOutput = true;
+		start.RedirectStandardError = true;
+		start.StandardOutputEncoding = Encoding.UTF8;
+		start.Environment["GAME_DATA_DIR"] = dataDir;
+		using (Process p = Process.Start(start))
+		{
+			p.ErrorDataReceived += (s, e) => { };
+			p.BeginErrorReadLine();
+			foreach (string line in lines)
+				p.StandardInput.WriteLine(line);
+			p.StandardInput.Close();
+			string output = p.StandardOutput.ReadToEnd();
+			p.WaitForExit();
+			return output;
+		}
+	}
+
+	public void Dispose()
+	{
+		if (Directory.Exists(dataDir))
+			Directory.Delete(dataDir, true);
+	}
+}
