@@ -77,6 +77,24 @@ public class Game : IDisposable
 		}
 	}
 
+	/// <summary>The last screen the program printed (after the last input line).</summary>
+	public static string LastScreen(string output)
+	{
+		int end = output.LastIndexOf("=== end of input");
+		if (end < 0) end = output.LastIndexOf("=== the game quit");
+		int start = output.LastIndexOf("=== ", end - 1);
+		return output.Substring(start, end - start);
+	}
+
+	/// <summary>The focused remote button's line on a screen.</summary>
+	public static string Focus(string screen)
+	{
+		foreach (string line in screen.Split('\n'))
+			if (line.TrimStart().StartsWith("> "))
+				return line.Trim().Substring(2);
+		return null;
+	}
+
 	public void Dispose()
 	{
 		if (Directory.Exists(dataDir))

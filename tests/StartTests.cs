@@ -1,0 +1,95 @@
+using System;
+using Xunit;
+
+/// <summary>The start: title screen, loading, main menu, remote grid, quit, stamina and daily reset.</summary>
+public class StartTests
+{
+	[Fact]
+	public void FirstStartMakesTheSaveAndShowsTheTitle()
+	{
+		using (Game game = new Game())
+		{
+			string screen = Game.LastScreen(game.Play());
+			Assert.Contains("开始游戏", screen);
+			Assert.Equal(150L, game.Query("SELECT Power FROM Account"));
+			Assert.Equal(10L, game.Query("SELECT FreeMopUpCount FROM Account"));
+			Assert.Equal("0,1,0,0,0,0,0,0,0", game.Query("SELECT Team FROM Account"));
+			Assert.Equal(1L, game.Query("SELECT Lv FROM Hero WHERE ID=1"));
+		}
+	}
+
+	[Fact]
+	public void PlayedSaveGoesThroughLoadingToTheMainMenu()
+	{
+		using (Game game = new Game().WithPlayedSave())
+		{
+			string output = game.Play("Return", "wait 6");
+			Assert.Contains("加载中", output);
+			string screen = Game.LastScreen(output);
+			Assert.Contains("MainMenu", screen);
+			Assert.Contains("coin \"1200\"", screen);
+			Assert.Contains("diamond \"30\"", screen);
+			Assert.Contains("power \"150/150\"", screen);
+			Assert.Equal("BattleBtn \"战斗\"", Game.Focus(screen));
+		}
+	}
+
+	[Fact]
+	public void ArrowsMoveAcrossTheMainMenuGrid()
+	{
+		using (Game game = new Game().WithPlayedSave())
+		{
+			string output = game.Play("Return", "wait 6", "RightArrow", "LeftArrow", "RightArrow", "UpArrow", "UpArrow", "UpArrow");
+			string[] screens = output.Split("=== ");
+			// Right at the grid's edge stays on Battle; Left goes to Team; Up climbs the last column.
+			Assert.Equal("BattleBtn \"战斗\"", Game.Focus(screens[4]));
+			Assert.Equal("TeamBtn \"队伍\"", Game.Focus(screens[5]));
+			Assert.Equal("ArenaBtn \"竞技场\"", Game.Focus(screens[7]));
+			Assert.Equal("TestBtn \"测试\"", Game.Focus(screens[8]));
+			Assert.Equal("TestBtn \"测试\"", Game.Focus(screens[9]));
+		}
+	}
+
+	[Fact]
+	public void EscapeAsksToQuitNoStaysYesEnds()
+	{
+		using (Game game = new Game().WithPlayedSave())
+		{
+			string output = game.Play("Return", "wait 6", "Escape", "RightArrow", "Return");
+			string screen = Game.LastScreen(output);
+			Assert.Contains("是否退出游戏？", output);
+			Assert.DoesNotContain("是否退出游戏？", screen);
+			Assert.Contains("MainMenu", screen);
+			Assert.EndsWith("=== end of input\n", output);
+
+			output = game.Play("Return", "wait 6", "Escape", "Return");
+			Assert.EndsWith("=== the game quit\n", output);
+		}
+	}
+
+	[Fact]
+	public void StaminaRecoversOnePointPerFourMinutes()
+	{
+		using (Game game = new Game().WithPlayedSave())
+		{
+			string back = DateTime.Now.AddMinutes(-13).ToString();
+			game.Sql("UPDATE Account SET Power=100, PowerRecoverTime=$1, PowerRecoverBeginTime=$1", back);
+			string screen = Game.LastScreen(game.Play("Return", "wait 6"));
+			Assert.Contains("power \"103/150\"", screen);
+			Assert.Equal(103L, game.Query("SELECT Power FROM Account"));
+		}
+	}
+
+	[Fact]
+	public void AnotherDayResetsTheLevelTries()
+	{
+		using (Game game = new Game().WithPlayedSave())
+		{
+			game.Sql("UPDATE Account SET LoginDate=$1", DateTime.Now.AddDays(-1).ToString());
+			game.Sql("INSERT INTO Level(ID,Star,ChallengeTimes) VALUES(1,3,4)");
+			game.Play();
+			Assert.Equal(0L, game.Query("SELECT ChallengeTimes FROM Level WHERE ID=1"));
+			Assert.Equal(DateTime.Now.Date, DateTime.Parse((string)game.Query("SELECT LoginDate FROM Account")).Date);
+		}
+	}
+}
