@@ -1,7 +1,8 @@
 // The start: plays the Unity player's part. It creates the main scene's objects as the scene holds
 // them, then runs the frame loop. Standard input drives the remote, one line at a time: a KeyCode name
 // (UpArrow, DownArrow, LeftArrow, RightArrow, Return, Escape, Backspace, Menu) or number (10 is the
-// remote's centre key) presses that key for one frame; "wait S" lets S seconds of game time pass.
+// remote's centre key) presses that key for one frame; "wait S" lets S seconds of game time pass;
+// "type T" types the text T into the focused text field.
 // After each line the game settles for a fixed game time and the screen is printed.
 using System;
 using System.Text;
@@ -26,6 +27,8 @@ public static class Program
 			float seconds;
 			if (words.Length == 2 && words[0] == "wait" && float.TryParse(words[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds))
 				Player.Run(seconds);
+			else if (words.Length >= 2 && words[0] == "type")
+				Player.Type(line.Substring(5));
 			else if (words.Length == 1 && Enum.TryParse(words[0], true, out key))
 				Player.Press(key);
 			else if (line.Length > 0)

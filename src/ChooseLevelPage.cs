@@ -375,7 +375,7 @@ public class GetLevelRewardPanel : GPanelBase
         GameManager.GetInstance().savedata.SetChapterBoxStat(chaptersave.id, BoxIndex);
         List<Reward> rewardlist = new List<Reward>();
         rewardlist.Add(reward);
-        var rplist = GameManager.GetInstance().ToGetReward(rewardlist);
+        var rplist = GameManager.GetInstance().ToGetReward(rewardlist, true);
         ShowAllRewardManager.GetInstance().BeginShow(rplist,false, null, false);
         LevelDetailPanel.GetInstance().RefreshBoxHave();//刷新子界面
     }

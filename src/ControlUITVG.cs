@@ -142,12 +142,15 @@ public class ControlUITVG : MonoBehaviour
 			Select(buttons[btnIndex - 1]);
 	}
 
-	/// <summary>Shows the marker on the focused button again, or hides it.</summary>
+	/// <summary>Shows the marker on the focused button again (or on the start button), or hides it.</summary>
 	public void showChooseBtn(bool b)
 	{
 		if (b)
 		{
-			if (nowBtn != null && IsTop)
+			// With nothing focused yet (every button was hidden), the start button takes the focus.
+			if (nowBtn == null)
+				refresh();
+			else if (IsTop)
 				nowBtn.Choose(true);
 		}
 		else
@@ -223,6 +226,14 @@ public class ControlUITVG : MonoBehaviour
 		for (int i = 0; i < Count; i++)
 			if (Choosable(buttons[i]))
 				return buttons[i];
+		// Grids on one object act as one: a grid with nothing to show takes a shown button of the
+		// grids beside it (a guide gives each page a grid on its root and pushes them by that root,
+		// which finds the first).
+		foreach (ControlUITVG other in gameObject.GetComponents<ControlUITVG>())
+			if (other != this)
+				for (int i = 0; i < other.Count; i++)
+					if (Choosable(other.buttons[i]))
+						return other.buttons[i];
 		return null;
 	}
 

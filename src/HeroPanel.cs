@@ -822,7 +822,7 @@ public class ChooseLevelPanel : GPanelBase
 
     public void refrehChoosePage()
     {
-        if (pagIndex > 0 && pagIndex < mapPageList.Count)
+        if (pagIndex > 0 && pagIndex <= mapPageList.Count)
         {
             mapPageList[pagIndex - 1].Refresh();
         }

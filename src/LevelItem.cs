@@ -236,7 +236,7 @@ public class LevelItem : GPanelBase
                         }
                     }
                 }
-                List<RewardProcess> prolist = GameManager.GetInstance().ToGetReward(list);
+                List<RewardProcess> prolist = GameManager.GetInstance().ToGetReward(list, true);
                 Refresh();
                 LevelDetailPanel.GetInstance().refreshDetails();
                 MopUpPanel.GetInstance().Refresh(list, prolist, num, isuserfree);

@@ -26,6 +26,8 @@ public class LocalData
 
     Dictionary<int, SkillInfo> skills = new Dictionary<int, SkillInfo>();
     Dictionary<int, MonsterTeamInfo> teams = new Dictionary<int, MonsterTeamInfo>();
+    /// <summary>The arena team of each rank: a hero (id, lv, step) or null for each of the 9 slots.</summary>
+    Dictionary<int, HeroSave[]> aiteams = new Dictionary<int, HeroSave[]>();
     Dictionary<int, DicInfo> dics = new Dictionary<int, DicInfo>();
     List<string> tips = new List<string>();
     /// <summary>Training bands: from level lv on (up to the next band), minutes and diamonds per level.</summary>
@@ -232,6 +234,20 @@ public class LocalData
         }
         q.Release();
 
+        q = new SQLiteQuery(db, "SELECT * FROM AITeam");
+        while (q.Step())
+        {
+            int rank = q.GetInteger("Rank");
+            if (!aiteams.ContainsKey(rank))
+                aiteams[rank] = new HeroSave[9];
+            HeroSave hero = new HeroSave();
+            hero.id = q.GetInteger("HeroID");
+            hero.lv = q.GetInteger("Lv");
+            hero.step = q.GetInteger("Step");
+            aiteams[rank][q.GetInteger("Pos") - 1] = hero;
+        }
+        q.Release();
+
         q = new SQLiteQuery(db, "SELECT * FROM Tip ORDER BY ID");
         while (q.Step())
             tips.Add(q.GetString("Text"));
@@ -322,6 +338,13 @@ public class LocalData
     {
         DicInfo dic;
         return dics.TryGetValue(heroid, out dic) ? dic : null;
+    }
+
+    /// <summary>The arena team of the AI players of a rank (9 slots, null where empty); null when it has none.</summary>
+    public HeroSave[] GetAITeam(int rank)
+    {
+        HeroSave[] team;
+        return aiteams.TryGetValue(rank, out team) ? team : null;
     }
 
     /// <summary>Rank r (1-based); null outside 1..ranks.Count.</summary>

@@ -636,7 +636,7 @@ public class MainMenu : GPanelBase {
 	
 	void GiftBtn()
 	{
-		GiftPanel.GetInstance().Show(false);
+		GiftPanel.GetInstance().Show(true);
 	}
 	
 	void ArenaBtn()

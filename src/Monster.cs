@@ -409,14 +409,14 @@ public class Monster :Role
 		}
 	
 		/// <summary>
-		/// Here the loop starts at index count-1 and still counts matches from 1, so with count 2
-		/// the first matching skill must be at index 1 or later.
+		/// Runs the count-th round-start buff skill (1-based) among the attack-up, defense-up and
+		/// recover-hp skills, as Hero does.
 		/// </summary>
 		public void CheckRoundStartSkill(int count)
 		{
 				int realindex = 0;
 				///只要buff
-				for (int i = count-1; i <attribute.skilllist.Count; i++)
+				for (int i = 0; i <attribute.skilllist.Count; i++)
 				{
                     				bool find=false;
 						switch(attribute.skilllist[i   ].skilltype )

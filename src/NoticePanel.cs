@@ -102,11 +102,15 @@ public class NoticePanel : GPanelBase
 }
 
 /// <summary>
-/// Shows that a feature (dictionary, shop, gift, arena, equipment) is now open, then runs onDone.
+/// Shows that a feature (dictionary, shop, gift, arena, equipment) is now open (view: guide's
+/// "UnlockPanel", its controller "c1" one page per UnlockType), then runs onDone when the player
+/// presses OK. Asked again while open, it keeps one pop-up and the latest onDone.
 /// </summary>
 public class UnlockPanel : GPanelBase
 {
 	private static UnlockPanel _instance;
+	ControlUITVG control;
+	Action doneAction;
 
 	public static UnlockPanel GetInstance()
 	{
@@ -117,14 +121,51 @@ public class UnlockPanel : GPanelBase
 		return _instance;
 	}
 
+	public override void Init(GComponent c)
+	{
+		base.Init(c);
+		control = c.displayObject.gameObject.AddComponent<ControlUITVG>();
+		GObject sure = c.GetChild("SureBtn");
+		sure.onClick.Add(SureClick);
+		List<TVBtnG> list = new List<TVBtnG>();
+		list.Add(UIManager.GetInstance().AddTvBtnG(sure));
+		control.refreshButtonsTable(list, 1);
+		control.backBtn = list[0];
+	}
+
 	public void Unlock(UnlockType type, Action onDone)
 	{
-		throw new NotImplementedException("issue 10");
+		if (gcom == null || transform == null)
+		{
+			UIPackage.AddPackage("ui/guide");
+			GComponent c = UIPackage.CreateObject("guide", "UnlockPanel").asCom;
+			GRoot.inst.AddChild(c);
+			c.sortingOrder = 500;
+			Init(c);
+			gcom.fairyBatching = true;
+			gcom.MakeFullScreen();
+			base.Show(true);
+			UIControlG.GetInstance().addUI(transform.gameObject);
+		}
+		doneAction = onDone;
+		SetControllerState("c1", (int)type);
+	}
+
+	void SureClick()
+	{
+		Action act = doneAction;
+		doneAction = null;
+		UIControlG.GetInstance().closeUI(transform.gameObject);
+		Dispose();
+		if (act != null)
+			act();
 	}
 }
 
 /// <summary>
-/// Pops up the change of the team's fight power.
+/// Pops up the change of the team's fight power over the screen for the length of its "open"
+/// transition (Lib's "PowerChangePanel": the text "title", the controller "c1" up/down). It takes
+/// no remote focus; a change of 0 shows nothing.
 /// </summary>
 public class PowerChangePanel : GPanelBase
 {
@@ -141,6 +182,19 @@ public class PowerChangePanel : GPanelBase
 
 	public void Refresh(int delta)
 	{
-		throw new NotImplementedException("issue 6");
+		if (delta == 0)
+			return;
+		if (gcom == null || transform == null)
+		{
+			UIPackage.AddPackage("ui/Lib");
+			GComponent c = UIPackage.CreateObject("Lib", "PowerChangePanel").asCom;
+			GRoot.inst.AddChild(c);
+			c.sortingOrder = 900;
+			Init(c);
+			openAct = Dispose;
+		}
+		gcom.GetChild("title").text = "战斗力 " + (delta > 0 ? "+" : "") + delta;
+		SetControllerState("c1", delta > 0 ? 0 : 1);
+		Show(true);
 	}
 }

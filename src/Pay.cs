@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using GSDKUnityLib;
 using GSDKUnityLib.Pay;
+using UnityEngine;
 
 /// <summary>
 /// The game's side of in-app payment: the props on sale, paying for one through the platform
@@ -44,14 +46,63 @@ public class GSDKpay
 		return myPayPropList.Find(p => p.id == id.ToString());
 	}
 
+	/// <summary>
+	/// Asks the platform to pay for prop propId. Only a paid answer delivers it (BuySuccess); while
+	/// order checking is on, the paid order is kept in PayStrList until it is delivered. onResult
+	/// runs after, paid or not.
+	/// </summary>
 	public void CallPay(string propId, Action<PayInfo, PayResultInfo> onResult)
 	{
-		throw new NotImplementedException("issue 8");
+		PayInfo payinfo = new PayInfo { PropID = propId };
+		GSDK.Instance.Pay(payinfo, result =>
+		{
+			Debug.Log("支付结果 " + propId + ": " + result.Status);
+			if (result.Status == EPayResultStatus.Success)
+			{
+				SaveData savedata = GameManager.GetInstance().savedata;
+				if (IsCheckOrder)
+				{
+					savedata.InsertPayStr(new paystrInfo { orderid = result.Order, propid = propId });
+				}
+				BuySuccess(payinfo);
+				if (IsCheckOrder)
+				{
+					savedata.DeletePayStr(result.Order);
+				}
+			}
+			if (onResult != null)
+			{
+				onResult(payinfo, result);
+			}
+		});
 	}
 
+	/// <summary>
+	/// Delivers a paid prop: its coin or diamond, or for prop 7 a full 150 stamina, and adds its
+	/// price to the pay total (which opens sweeping).
+	/// </summary>
 	public void BuySuccess(PayInfo payinfo)
 	{
-		throw new NotImplementedException("issue 8");
+		PayProp prop = myPayPropList.Find(p => p.id == payinfo.PropID);
+		if (prop == null)
+		{
+			Debug.Log("没有这个商品: " + payinfo.PropID);
+			return;
+		}
+		SaveData savedata = GameManager.GetInstance().savedata;
+		if (prop.addCoin > 0)
+		{
+			savedata.AddCoin(prop.addCoin);
+		}
+		if (prop.addDiamond > 0)
+		{
+			savedata.AddDiamond(prop.addDiamond);
+		}
+		if (prop.id == "7")
+		{
+			savedata.BuyPower(150);
+		}
+		savedata.AddPayCount(prop.ExchangePrice);
 	}
 }
 

@@ -534,16 +534,16 @@ public class SaveData
     public void AddClickSendBtnCount()
     {
         JsonData obj = JsonMapper.ToObject(account.action);
-        int i = int.Parse(obj["buysend"].ToString());
-        obj["buysend"] = i + 1;
+        int i = int.Parse(obj["clicksendbtn"].ToString());
+        obj["clicksendbtn"] = i + 1;
         SetAction(obj.ToJson());
     }
 
     public void AddBuySendCount()
     {
         JsonData obj = JsonMapper.ToObject(account.action);
-        int i = int.Parse(obj["clicksendbtn"].ToString());
-        obj["clicksendbtn"] = i + 1;
+        int i = int.Parse(obj["buysend"].ToString());
+        obj["buysend"] = i + 1;
         SetAction(obj.ToJson());
     }
 

@@ -1,4 +1,5 @@
 using System;
+using FairyGUI;
 
 /// <summary>
 /// Plays the box opening before a bought hero is shown.
@@ -16,8 +17,41 @@ public class SendBoxPanel : GPanelBase
 		return _instance;
 	}
 
+	/// <summary>
+	/// Opens the box (the view's "open" transition), closes, then runs onDone. The remote does
+	/// nothing meanwhile.
+	/// </summary>
 	public void ShowHeroSendBox(Action onDone)
 	{
-		throw new NotImplementedException("issue 8");
+		if (gcom == null || transform == null)
+		{
+			UIPackage.AddPackage("ui/send");
+			GComponent ui = UIPackage.CreateObject("send", "SendBoxPanel").asCom;
+			GRoot.inst.AddChild(ui);
+			Init(ui);
+			ui.displayObject.gameObject.AddComponent<ControlUITVG>();
+			gcom.MakeFullScreen();
+		}
+		openAct = () =>
+		{
+			Show(false);
+			if (onDone != null)
+			{
+				onDone();
+			}
+		};
+		Show(true);
+		UIControlG.GetInstance().addUI(transform.gameObject);
+	}
+
+	public override void Show(bool b)
+	{
+		base.Show(b);
+		if (!b && transform != null)
+		{
+			UIControlG.GetInstance().closeUI(transform.gameObject);
+			UIPackage.RemovePackage("ui/send");
+			Dispose();
+		}
 	}
 }

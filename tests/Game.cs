@@ -26,7 +26,7 @@ public class Game : IDisposable
 	/// <summary>A save whose tutorial is done.</summary>
 	public Game WithPlayedSave()
 	{
-		WithSave("Guide='9,1,2,2,2', Team='0,1,0,0,0,0,0,0,0', Power=150, Coin=1200, Diamond=30, LoginDate=$1", DateTime.Now.ToString());
+		WithSave("Guide='9,1,2,2,2', Team='0,1,0,0,0,0,0,0,0', Power=150, Coin=1200, Diamond=30, LoginDate=$1, Action='{\"clicksendbtn\":0,\"buysend\":0,\"clicksendherobtn\":0,\"buysendhero\":0,\"pay\":0}'", DateTime.Now.ToString());
 		Sql("INSERT INTO Hero(ID,Lv,Step) VALUES(1,1,1)");
 		return this;
 	}

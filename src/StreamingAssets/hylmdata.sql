@@ -51,6 +51,7 @@ INSERT INTO Skill VALUES(34, '金牙撕咬', 'skill34', '扑向一个敌人猛�
 INSERT INTO Skill VALUES(35, '音波', 'skill35', '发出刺耳的音波攻击所有敌人。', 1, 3, 130, 1, 1, '0', 1);
 INSERT INTO Skill VALUES(36, '羽刃风暴', 'skill36', '挥出羽刃攻击一排敌人。', 1, 2, 150, 1, 1, '0', 1);
 INSERT INTO Skill VALUES(37, '铁甲冲锋', 'skill37', '全力冲撞一排敌人。', 1, 2, 180, 1, 1, '0', 2);
+INSERT INTO Skill VALUES(38, '魔焰', 'skill38', '召唤魔界之火焚烧所有敌人。', 1, 3, 120, 1, 1, '0', 1);
 
 -- Heroes. Hero 1 is the starting hero; the loading screen shows heroes 1-4 on the first four loads.
 CREATE TABLE Hero(ID INTEGER PRIMARY KEY, Name TEXT, Icon TEXT, Quality INTEGER, Skill1 INTEGER, Skill2 INTEGER,
@@ -124,6 +125,8 @@ INSERT INTO Monster VALUES(13, '野猪战士', 'mhead13', '拿着木棒的野猪
 INSERT INTO Monster VALUES(14, '巨翼蝙蝠', 'mhead14', '翅膀展开能遮住月亮的大蝙蝠。', 1, 35, 2, '0', '0', '0', 1.0, 0.0, 15, 4, 8, 8, 2, 3, 240, 60, 125, 8.0, 0.1, 0.5);
 INSERT INTO Monster VALUES(15, '鹦鹉船长', 'mhead15', '戴着船长帽的鹦鹉头目。', 1, 36, 2, '0', '0', '0', 1.0, 0.0, 15, 4, 8, 8, 2, 3, 240, 60, 125, 8.0, 0.1, 0.5);
 INSERT INTO Monster VALUES(16, '铁甲野猪王', 'mhead16', '全身披着铁甲的野猪之王。', 1, 37, 1, '0', '0', '0', 1.0, 0.0, 15, 4, 8, 8, 2, 3, 240, 60, 125, 8.0, 0.1, 0.5);
+-- The demon king of the opening battle (BattleManager.StartGuideBattle); no level holds it.
+INSERT INTO Monster VALUES(33, '魔王', 'mhead33', '魔界最强的统治者，率领魔界大军进攻王国。', 1, 38, 1, '0', '0', '0', 1.0, 0.0, 250, 0, 0, 60, 0, 0, 6000, 0, 0, 9.0, 0.0, 0.0);
 
 -- Maps, their chapters (four levels each; Head is the monster shown as the chapter's art) and the
 -- levels. The chooser's map list has one page per map, in id order.
@@ -393,6 +396,38 @@ INSERT INTO AI VALUES(17, '慢慢来', 1);
 INSERT INTO AI VALUES(18, '今天也要努力', 1);
 INSERT INTO AI VALUES(19, '咸鱼不翻身', 1);
 INSERT INTO AI VALUES(20, '胖虎', 1);
+
+-- The arena team of the AI players of each rank: one row per occupied grid position (1-9).
+CREATE TABLE AITeam(Rank INTEGER, Pos INTEGER, HeroID INTEGER, Lv INTEGER, Step INTEGER);
+INSERT INTO AITeam VALUES(1, 2, 4, 2, 1);
+INSERT INTO AITeam VALUES(1, 5, 3, 2, 1);
+INSERT INTO AITeam VALUES(2, 2, 1, 5, 1);
+INSERT INTO AITeam VALUES(2, 5, 8, 5, 1);
+INSERT INTO AITeam VALUES(2, 8, 11, 5, 1);
+INSERT INTO AITeam VALUES(3, 1, 4, 10, 1);
+INSERT INTO AITeam VALUES(3, 2, 6, 10, 1);
+INSERT INTO AITeam VALUES(3, 5, 3, 10, 1);
+INSERT INTO AITeam VALUES(3, 8, 7, 10, 1);
+INSERT INTO AITeam VALUES(4, 1, 10, 16, 2);
+INSERT INTO AITeam VALUES(4, 2, 1, 16, 2);
+INSERT INTO AITeam VALUES(4, 5, 9, 16, 1);
+INSERT INTO AITeam VALUES(4, 8, 7, 16, 1);
+INSERT INTO AITeam VALUES(5, 1, 10, 22, 2);
+INSERT INTO AITeam VALUES(5, 2, 6, 22, 2);
+INSERT INTO AITeam VALUES(5, 3, 4, 22, 2);
+INSERT INTO AITeam VALUES(5, 5, 2, 22, 2);
+INSERT INTO AITeam VALUES(5, 8, 7, 22, 2);
+INSERT INTO AITeam VALUES(6, 1, 10, 30, 3);
+INSERT INTO AITeam VALUES(6, 2, 12, 30, 2);
+INSERT INTO AITeam VALUES(6, 3, 6, 30, 2);
+INSERT INTO AITeam VALUES(6, 5, 5, 30, 2);
+INSERT INTO AITeam VALUES(6, 8, 7, 30, 2);
+INSERT INTO AITeam VALUES(7, 1, 10, 40, 3);
+INSERT INTO AITeam VALUES(7, 2, 12, 40, 3);
+INSERT INTO AITeam VALUES(7, 3, 1, 40, 3);
+INSERT INTO AITeam VALUES(7, 4, 9, 40, 3);
+INSERT INTO AITeam VALUES(7, 5, 5, 40, 3);
+INSERT INTO AITeam VALUES(7, 8, 7, 40, 3);
 
 -- Loading-screen tips.
 CREATE TABLE Tip(ID INTEGER PRIMARY KEY, Text TEXT);

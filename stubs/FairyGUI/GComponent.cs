@@ -105,7 +105,8 @@ namespace FairyGUI
         /// The game's remote code sets it (e.g. to the current TV button's gobj).</summary>
         public static Func<GObject, bool> isFocused;
 
-        /// <summary>Set by GObject.RequestFocus (text input focus).</summary>
+        /// <summary>Set by GObject.RequestFocus (text input focus). A focused GTextInput takes the
+        /// text typed in a frame (Input.inputString).</summary>
         public GObject focus;
 
         GRoot()
@@ -113,6 +114,11 @@ namespace FairyGUI
             name = "GRoot";
             SetSize(1280, 720);
             StageCamera.CheckMainCamera();
+            Player.OnFrame += dt =>
+            {
+                if (focus is GTextInput input && !input.isDisposed && Input.inputString.Length > 0)
+                    input.text += Input.inputString;
+            };
         }
 
         /// <summary>One line per visible object that shows something (text in quotes, icon or loader url
@@ -192,6 +198,8 @@ namespace FairyGUI
         public string name;
         public float duration;
         internal GComponent owner;
+        /// <summary>A visibility key on the owner: true shows it as play starts, false hides it at the end.</summary>
+        internal bool? setsVisible;
         float left;
         PlayCompleteCallback onComplete;
         static readonly List<Transition> running = new List<Transition>();
@@ -206,6 +214,7 @@ namespace FairyGUI
             Stop();
             left = times < 0 ? float.PositiveInfinity : delay + duration * Math.Max(times, 1);
             this.onComplete = onComplete;
+            if (setsVisible == true && owner != null) owner.visible = true;
             running.Add(this);
             Player.OnFrame -= Tick;
             Player.OnFrame += Tick;
@@ -223,6 +232,7 @@ namespace FairyGUI
                 if (t.left > 1e-5f) continue;
                 PlayCompleteCallback cb = t.onComplete;
                 t.Stop();
+                if (t.setsVisible == false && t.owner != null && !t.owner.isDisposed) t.owner.visible = false;
                 try { cb?.Invoke(); }
                 catch (Exception e) { Debug.LogError(e); }
             }

@@ -8,6 +8,7 @@
 //       <controller name="c1" pages="说话1,引导进入训练场,p2" selected="0"/>   pages: names, comma-separated;
 //                                                       pages="4" means 4 pages with empty names; selected: default 0
 //       <transition name="openAct" duration="0.3"/>    Play's callback runs duration seconds later (default 0: next frame)
+//       <transition name="open" visible="true"/>       also shows the component as play starts ("false": hides it at the end)
 //       <text name="des" text="[color=#FF0000]hi[/color]"/>     or the text as element content:
 //       <text name="tips">a &lt;img src='ui://Lib/x'/&gt; b</text>   (use &#10; for a newline inside an attribute)
 //       <input name="title"/>                          GTextInput (also passes asTextField)
@@ -144,7 +145,8 @@ namespace FairyGUI
                     c.controllers.Add(ctl);
                 }
                 else if (tag == "transition")
-                    c.transitions.Add(new Transition { name = Attr(ce, "name") ?? "", duration = Float(ce, "duration", 0), owner = c });
+                    c.transitions.Add(new Transition { name = Attr(ce, "name") ?? "", duration = Float(ce, "duration", 0), owner = c,
+                        setsVisible = Attr(ce, "visible") == null ? (bool?)null : Attr(ce, "visible") != "false" });
                 else AddChildElement(c, ce, pkg, depth, null, gears);
             }
             foreach (var kv in gears)

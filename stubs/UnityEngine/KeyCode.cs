@@ -21,6 +21,9 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) { return down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
         public static bool anyKeyDown { get { return down.Count > 0; } }
+        /// <summary>The text typed this frame (Player.Type).</summary>
+        public static string inputString { get; private set; } = "";
+        internal static string typed = "";
 
         internal static void BeginFrame()
         {
@@ -30,8 +33,10 @@ namespace UnityEngine
             down.UnionWith(pressed);
             up.ExceptWith(down);
             pressed.Clear();
+            inputString = typed;
+            typed = "";
         }
         internal static void EndFrame() { }
-        internal static void Clear() { pressed.Clear(); down.Clear(); up.Clear(); }
+        internal static void Clear() { pressed.Clear(); down.Clear(); up.Clear(); typed = inputString = ""; }
     }
 }

@@ -24,6 +24,9 @@ namespace UnityEngine
         /// <summary>The key is down during the next frame.</summary>
         public static void Press(KeyCode key) { Input.pressed.Add(key); }
 
+        /// <summary>The text is typed during the next frame (Input.inputString).</summary>
+        public static void Type(string text) { Input.typed += text; }
+
         /// <summary>Runs frames until the given game seconds (unscaled) have passed, or the game quits.</summary>
         public static void Run(float seconds)
         {
