@@ -121,7 +121,9 @@ public class ChooseHeroPanel : GPanelBase
 		HeroSave save = savedata.GetHeroSave(herosave.id);
 		savedata.SetTrainHero(posid, save.id, TrainTargetLv(save.lv), TrainMonster());
 		TrainPanel.GetInstance().Refresh(posid);
-		TrainDetailPanel.GetInstance().Refresh(savedata.GetTrainSave(posid));
+		// A frame later: the training guide picks from inside its step action, and the detail panel
+		// resumes the guide, which would run that action again.
+		UIManager.GetInstance().StartCoroutine(NextFrame(() => TrainDetailPanel.GetInstance().Refresh(savedata.GetTrainSave(posid))));
 	}
 
 	/// <summary>The level a training from lv reaches.</summary>

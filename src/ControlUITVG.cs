@@ -34,6 +34,8 @@ public class ControlUITVG : MonoBehaviour
 	// The focused cell (inside nowBtn when it spans several).
 	int curX, curY;
 	bool hasCell;
+	// Set by refreshButtonsTable without chooseNow: the start button is focused on a later frame.
+	bool choosePending;
 	float noKeysUntil;
 	ControlUITVG lastSelect;
 	// The frame (by its unscaled time) in which a grid last acted on a key: one press acts once,
@@ -57,6 +59,9 @@ public class ControlUITVG : MonoBehaviour
 
 	void Update()
 	{
+		// Off the top it is only remembered, and shown when the grid is back on top.
+		if (choosePending && nowBtn == null && StartButton() != null)
+			Select(StartButton());
 		if (!IsTop || !UIControlG.CanResponseKeyControlUITV || StopReceivingTouch || Time.time < noKeysUntil)
 			return;
 		if (keyFrame == Time.realtimeSinceStartup)
@@ -99,7 +104,8 @@ public class ControlUITVG : MonoBehaviour
 
 	/// <summary>
 	/// Lays btns out row by row, cols to a row (cols 0: all in one row; rows 0: as many as needed),
-	/// numbers each button from 1 and, with chooseNow, focuses the one at (startX, startY).
+	/// numbers each button from 1 and focuses the one at (startX, startY): with chooseNow at once,
+	/// else on a later frame if nothing is focused by then.
 	/// </summary>
 	public void refreshButtonsTable(List<TVBtnG> btns, int count, int cols = 1, int rows = 0, int startX = 0, int startY = 0, bool chooseNow = true)
 	{
@@ -117,6 +123,7 @@ public class ControlUITVG : MonoBehaviour
 		}
 		if (chooseNow)
 			Select(StartButton());
+		choosePending = !chooseNow;
 	}
 
 	/// <summary>Lays the buttons out again and focuses the same button (or the one in its cell, or the start one).</summary>
@@ -240,6 +247,7 @@ public class ControlUITVG : MonoBehaviour
 	/// <summary>Makes b the focused button; it is shown as chosen only while this grid is on top.</summary>
 	void Select(TVBtnG b)
 	{
+		choosePending = false;
 		if (nowBtn != null && nowBtn != b)
 			nowBtn.Choose(false);
 		nowBtn = b;

@@ -94,7 +94,7 @@ public class GPanelBase : PanelBase
 			end();
 	}
 
-	static IEnumerator NextFrame(Action a)
+	protected static IEnumerator NextFrame(Action a)
 	{
 		yield return null;
 		a();

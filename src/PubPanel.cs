@@ -71,6 +71,9 @@ public class PubPanel : GPanelBase
 			gcom.fairyBatching = true;
 			gcom.MakeFullScreen();
 		}
+		// A summon guide waiting on this panel goes on once it has opened.
+		if (b)
+			openAct = GuideStage.GetInstance().transform != null && !GuideStage.GetInstance().guideOver ? (Action)GuideStage.GetInstance().GoOnGuide : null;
 		base.Show(b);
 		if (b)
 		{

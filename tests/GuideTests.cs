@@ -101,12 +101,16 @@ public class GuideTests
 	{
 		using (Game game = AtStage("4,0,0,0,0"))
 		{
+			game.Sql("UPDATE Account SET Diamond=100");
+			// The slot, the hero, the free quick finish; then the trained hero, her new skill, and the
+			// training ground closed.
 			string output = game.Play(Pages(1).Concat(new[] { "Return", "Return", "Return", "Return", "wait 2", "Return", "wait 3",
-				"Return", "wait 2", "Escape", "wait 2" }).ToArray());
+				"Return", "Return", "Return", "Escape", "wait 2" }).ToArray());
 			Assert.Contains(Screens(output), x => x.Contains("ChooseHeroPanel") && x.Contains("选择战斗娘"));
-			Assert.Equal(0L, game.Query("SELECT Diamond FROM Account"));
-			Assert.True((long)game.Query("SELECT Lv FROM Hero WHERE ID=1") > 1);
+			Assert.Contains(Screens(output), x => x.Contains("TrainHeroPanel") && x.Contains("说话完成"));
 			Assert.Contains("新功能开启：图鉴", Game.LastScreen(output));
+			Assert.Equal(100L, game.Query("SELECT Diamond FROM Account"));
+			Assert.Equal(11L, game.Query("SELECT Lv FROM Hero WHERE ID=1"));
 			Assert.StartsWith("5,", Guide(game));
 		}
 	}
@@ -135,7 +139,11 @@ public class GuideTests
 	{
 		using (Game game = AtStage("9,1,1,2,2"))
 		{
-			string output = game.Play(new[] { "Return", "Return", "wait 2" }.Concat(Enumerable.Repeat("Return", 16)).Concat(new[] { "wait 3" }).ToArray());
+			// The unlock; into the summon and its free draw (three rewards); the bag and its pieces;
+			// the hero, her weapon slot, the weapon, the words after.
+			string output = game.Play("Return", "Return", "wait 2", "Return", "wait 2", "Return", "wait 2", "Return", "Return", "Return",
+				"wait 2", "Return", "wait 2", "Return", "wait 3", "Return", "wait 2", "Return", "wait 2", "Return", "wait 2", "Return",
+				"wait 4", "Return", "wait 2", "Return", "wait 2", "Return", "wait 2", "Return", "wait 2");
 			Assert.Contains("新功能开启：装备", Screens(output)[1]);
 			Assert.Contains(Screens(output), x => x.Contains("高亮碎片") && x.Contains("equip0"));
 			Assert.Contains(Screens(output), x => x.Contains("HeroPanel") && x.Contains("引导选择装备"));
@@ -159,6 +167,23 @@ public class GuideTests
 			Assert.Equal("9,1,2,2,2", Guide(game));
 
 			Assert.DoesNotContain("guideStage", Game.LastScreen(game.Play("Return", "wait 2")));
+		}
+	}
+
+	[Fact]
+	public void ArenaGuideShowsTheRulesOnTheFirstVisitOnly()
+	{
+		using (Game game = AtStage("9,0,2,2,2"))
+		{
+			string[] toArena = { "Return", "wait 6", "UpArrow", "Return", "wait 2" };
+			string output = game.Play(toArena.Concat(new[] { "Return", "wait 2", "Return", "wait 3", "Return", "wait 2" }).ToArray());
+			Assert.Contains(Screens(output), x => x.Contains("RankNotePanel") && x.Contains("guideArena\n  说话3"));
+			string screen = Game.LastScreen(output);
+			Assert.DoesNotContain("guideArena", screen);
+			Assert.Equal("BattleBtn \"挑战\"", Game.Focus(screen));
+			Assert.Equal("9,1,2,2,2", Guide(game));
+
+			Assert.DoesNotContain("guideArena", Game.LastScreen(game.Play(toArena)));
 		}
 	}
 

@@ -28,16 +28,16 @@ public class HeroTests
 	{
 		using (Game game = Played())
 		{
-			// Right focuses the first hero, OK moves into the slots, Back to the list, Back to the menu.
-			string[] s = Play(game, ToHero, "RightArrow", "Return", "Escape", "Escape");
-			Assert.Equal("heroicon", Game.Focus(s[6]));
+			// The list opens on the first hero with her detail; OK moves into the slots, Back to the list, Back to the menu.
+			string[] s = Play(game, ToHero, "Return", "Escape", "Escape");
+			Assert.Equal("heroicon", Game.Focus(s[5]));
 			foreach (string shown in new[] { "Name \"莉雅\"", "lv \"等级1\"", "Life \"生命:413\"", "Att \"攻击:42\"", "fightpower \"战斗力:487\"",
 				"name \"疾风斩\"", "name \"力量强化   [color=#F75659]( 等级10 开启技能 )[/color] \"", "UI_SL_xx2' width='22' height='22'/> 开启技能 )" })
-				Assert.Contains(shown, s[6]);
-			Assert.Equal("equip1", Game.Focus(s[7]));
-			Assert.Equal("heroicon", Game.Focus(s[8]));
-			Assert.DoesNotContain("HeroPanel", s[9]);
-			Assert.Equal("HeroBtn \"英雄\"", Game.Focus(s[9]));
+				Assert.Contains(shown, s[5]);
+			Assert.Equal("equip1", Game.Focus(s[6]));
+			Assert.Equal("heroicon", Game.Focus(s[7]));
+			Assert.DoesNotContain("HeroPanel", s[8]);
+			Assert.Equal("HeroBtn \"英雄\"", Game.Focus(s[8]));
 		}
 	}
 
@@ -123,7 +123,7 @@ public class HeroTests
 			// On the team: 冰璃 (5) on slot 2, 莉雅 (1) on slot 4. Benched: 小蔓 (B lv5), 星岚 (S lv3), 夜歌 (S lv7).
 			game.Sql("UPDATE Account SET Team='0,5,0,1,0,0,0,0,0'");
 			game.Sql("INSERT INTO Hero(ID,Lv,Step) VALUES(5,2,1),(2,3,1),(12,7,1)");
-			string list = Play(game, ToHero)[5];
+			string list = Play(game, ToHero)[5].Split("  itemList\n")[1];
 			string[] names = list.Split('\n').Where(l => l.StartsWith("      title ")).Select(l => l.Trim()).ToArray();
 			Assert.Equal(new[] { "title \"冰璃\"", "title \"莉雅\"", "title \"夜歌\"", "title \"星岚\"", "title \"小蔓\"" }, names);
 		}
