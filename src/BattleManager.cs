@@ -311,8 +311,8 @@ public partial class BattleManager
             save.account.rank > rank ? "晋升为" + name : save.account.rank < rank ? "降为" + name : "段位：" + name;
     }
 
-    /// <summary>Clears the field and goes back to the main menu (an offer follows a won level).</summary>
-    void End(bool win)
+    /// <summary>Puts the clock back to normal and removes every unit with its bars and words.</summary>
+    void ClearField()
     {
         Time.timeScale = 1;
         foreach (Role r in units)
@@ -321,11 +321,19 @@ public partial class BattleManager
                 continue;
             if (r.hpslider != null && !r.hpslider.isDisposed)
                 r.hpslider.Dispose();
+            if (r.talkCom != null && !r.talkCom.isDisposed)
+                r.talkCom.Dispose();
             Object.Destroy(r.gameObject);
         }
         units.Clear();
         herolist.Clear();
         enemylist.Clear();
+    }
+
+    /// <summary>Clears the field and goes back to the main menu (an offer follows a won level).</summary>
+    void End(bool win)
+    {
+        ClearField();
         BattlePanel.GetInstance().Show(false);
         LoadingPanel.GetInstance().UnloadScene(() =>
         {

@@ -79,20 +79,7 @@ public partial class BattleManager
     /// <summary>Clears the field, sets guide stage 1 and goes back to the main menu.</summary>
     void GuideBattleOver()
     {
-        Time.timeScale = 1;
-        foreach (Role r in units)
-        {
-            if (!r)
-                continue;
-            if (r.hpslider != null && !r.hpslider.isDisposed)
-                r.hpslider.Dispose();
-            if (r.talkCom != null && !r.talkCom.isDisposed)
-                r.talkCom.Dispose();
-            Object.Destroy(r.gameObject);
-        }
-        units.Clear();
-        herolist.Clear();
-        enemylist.Clear();
+        ClearField();
         GuideBattlePanel.GetInstance().Show(false);
         SaveData save = GameManager.GetInstance().savedata;
         save.SetGuide(1, save.account.guide[1], save.account.guide[2], save.account.guide[3]);
