@@ -182,14 +182,14 @@ public class GameManager : MonoBehaviour
 				System.TimeSpan ts=System.DateTime.Now-dtStart;
 
 				// With recoverPowerSpace 4 and recoverPowerCount 1, 13 elapsed minutes gives
-				// 13/4*1 = 3 points. The new recover time passed on is dtStart plus 13 whole
-				// minutes.
+				// 13/4*1 = 3 points. The new recover time passed on is dtStart plus the 12 minutes
+				// those points took.
 				if (ts.TotalMinutes>0&&ts.TotalMinutes>=recoverPowerSpace)
 				{
 
                     Debug.Log("tsnow:"+ts.TotalMinutes);
 					int recoverCount =(int)ts.TotalMinutes/recoverPowerSpace*recoverPowerCount;
-					savedata.RecoverPower(recoverCount,dtStart.AddMinutes((int)ts.TotalMinutes));
+					savedata.RecoverPower(recoverCount,dtStart.AddMinutes((int)ts.TotalMinutes/recoverPowerSpace*recoverPowerSpace));
 				}
 			}else
 			{

@@ -16,6 +16,12 @@ public class GSDKpay
 	private static GSDKpay _instance;
 	public List<PayProp> myPayPropList = new List<PayProp>();
 
+	// The props are on sale whether or not paid items are on (GameManager calls Init only then).
+	private GSDKpay()
+	{
+		Init();
+	}
+
 	public static GSDKpay GetInstance()
 	{
 		if (_instance == null)

@@ -337,9 +337,9 @@ public class SaveData
         DateTime date;
         if (DateTime.TryParse(account.logindate, out date))
         {
-            // Only the day of the year is compared, not the year. A missing or unparseable date
-            // counts as a new day.
-            if (date.DayOfYear != DateTime.Now.DayOfYear)
+            // The date is compared, year and day. A missing or unparseable date counts as a new
+            // day.
+            if (date.Date != DateTime.Now.Date)
             {
                 issame = false;
             }

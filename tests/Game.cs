@@ -12,6 +12,8 @@ public class Game : IDisposable
 {
 	public readonly string dataDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 
+	string app = AppContext.BaseDirectory;
+
 	public string SavePath { get { return Path.Combine(dataDir, "hylm", "savedata.db"); } }
 
 	/// <summary>Puts the bundled save in place, with the given Account columns changed.</summary>
@@ -28,6 +30,21 @@ public class Game : IDisposable
 	{
 		WithSave("Guide='9,1,2,2,2', Team='0,1,0,0,0,0,0,0,0', Power=150, Coin=1200, Diamond=30, LoginDate=$1, Action='{\"clicksendbtn\":0,\"buysend\":0,\"clicksendherobtn\":0,\"buysendhero\":0,\"pay\":0}'", DateTime.Now.ToString());
 		Sql("INSERT INTO Hero(ID,Lv,Step) VALUES(1,1,1)");
+		return this;
+	}
+
+	/// <summary>Runs the program from a copy whose Resources/config.txt holds the given text.</summary>
+	public Game WithConfig(string config)
+	{
+		string copy = Path.Combine(dataDir, "app");
+		foreach (string file in Directory.GetFiles(app, "*", SearchOption.AllDirectories))
+		{
+			string to = Path.Combine(copy, Path.GetRelativePath(app, file));
+			Directory.CreateDirectory(Path.GetDirectoryName(to));
+			File.Copy(file, to);
+		}
+		File.WriteAllText(Path.Combine(copy, "Resources", "config.txt"), config);
+		app = copy;
 		return this;
 	}
 
@@ -58,7 +75,7 @@ public class Game : IDisposable
 	/// <summary>Plays the lines and returns everything the program printed, screen by screen.</summary>
 	public string Play(params string[] lines)
 	{
-		ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\"");
+		ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(app, "Host.dll") + "\"");
 		start.RedirectStandardInput = true;
 		start.RedirectStandardOutput = true;
 		start.RedirectStandardError = true;

@@ -36,7 +36,7 @@ public class GuideTests
 			string screen = Game.LastScreen(output);
 			Assert.Contains("guide01\n  1\n    title \"会长大人，您终于醒了！\"", screen);
 			Assert.DoesNotContain("hp01", screen);
-			Assert.Equal("1,0,0,0,0", Guide(game));
+			Assert.Equal("1,0,0,1,0", Guide(game));
 		}
 	}
 
@@ -118,19 +118,22 @@ public class GuideTests
 	[Fact]
 	public void UnlocksWithPaidItemsOpenDicAndShopThenGiftAndArena()
 	{
-		using (Game game = AtStage("5,0,0,0,0"))
+		// The star-up guide is pending from the bundled save (NewSavePlaysTheOpeningBattleThenTheStory).
+		using (Game game = AtStage("5,0,0,1,0"))
 		{
 			string output = game.Play("Return", "Return", "wait 2", "Return", "wait 2");
 			Assert.Contains("新功能开启：图鉴", Screens(output)[1]);
 			Assert.Contains("新功能开启：商店", Screens(output)[3]);
 			Assert.Contains("> ShopBtn \"商店\"", Game.LastScreen(output));
-			Assert.Equal("7,0,0,0,0", Guide(game));
+			Assert.Equal("7,0,0,1,0", Guide(game));
 
 			output = game.Play("Return", "Return", "wait 2", "Return", "wait 2");
 			Assert.Contains("新功能开启：礼包", Screens(output)[1]);
 			Assert.Contains("新功能开启：竞技场", Screens(output)[3]);
 			Assert.Contains("> ArenaBtn \"竞技场\"", Game.LastScreen(output));
-			Assert.Equal("9,0,0,0,0", Guide(game));
+			Assert.Equal("9,0,0,1,0", Guide(game));
+
+			Assert.Contains("guideStage", Game.LastScreen(game.Play("Return", "wait 2")));
 		}
 	}
 

@@ -45,6 +45,22 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void WithoutPaidItemsTheShopStillOffersItsPacks()
+	{
+		using (Game game = PlayedSave().WithConfig("itempay=0,monthtotal=0,cyber=0"))
+		{
+			string output = game.Play("Return", "wait 6", "LeftArrow", "LeftArrow", "LeftArrow", "LeftArrow", "LeftArrow", "LeftArrow", "LeftArrow",
+				"Return", "Return", "Return");
+			string[] screens = output.Split("=== ");
+			Assert.Contains("> button3 \"钻石\"", screens[11]);
+			Assert.Contains("button1 \"钻石\"\n    item \"60\"", screens[11]);
+			Assert.Contains("是否花费68元购买", screens[12]);
+			Assert.DoesNotContain("是否花费", Game.LastScreen(output));
+			Assert.Equal(30L, game.Query("SELECT Diamond FROM Account"));
+		}
+	}
+
+	[Fact]
 	public void SummonShortOfDiamondsOffersTheSmallestCoveringPack()
 	{
 		using (Game game = PlayedSave())

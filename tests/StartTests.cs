@@ -72,11 +72,13 @@ public class StartTests
 	{
 		using (Game game = new Game().WithPlayedSave())
 		{
-			string back = DateTime.Now.AddMinutes(-13).ToString();
+			string back = DateTime.Now.AddSeconds(-13 * 60 - 30).ToString();
 			game.Sql("UPDATE Account SET Power=100, PowerRecoverTime=$1, PowerRecoverBeginTime=$1", back);
 			string screen = Game.LastScreen(game.Play("Return", "wait 6"));
 			Assert.Contains("power \"103/150\"", screen);
 			Assert.Equal(103L, game.Query("SELECT Power FROM Account"));
+			// The three points took 12 of the 13.5 minutes; the rest counts toward the next one.
+			Assert.Equal(DateTime.Parse(back).AddMinutes(12), DateTime.Parse((string)game.Query("SELECT PowerRecoverTime FROM Account")));
 		}
 	}
 
@@ -85,7 +87,8 @@ public class StartTests
 	{
 		using (Game game = new Game().WithPlayedSave())
 		{
-			game.Sql("UPDATE Account SET LoginDate=$1", DateTime.Now.AddDays(-1).ToString());
+			// The same day a year before is another day too.
+			game.Sql("UPDATE Account SET LoginDate=$1", DateTime.Now.AddYears(-1).ToString());
 			game.Sql("INSERT INTO Level(ID,Star,ChallengeTimes) VALUES(1,3,4)");
 			game.Play();
 			Assert.Equal(0L, game.Query("SELECT ChallengeTimes FROM Level WHERE ID=1"));

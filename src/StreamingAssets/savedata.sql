@@ -5,7 +5,7 @@ CREATE TABLE Account(
 	PowerRecoverTime TEXT, PowerRecoverBeginTime TEXT, LoginDate TEXT, NickName TEXT, UID TEXT,
 	FreeMopUpCount INTEGER, Team TEXT, Rank TEXT, Guide TEXT, Action TEXT, IsAIBattling INTEGER,
 	cdk_uid TEXT, AccountID TEXT, TeamRedPoint INTEGER, HighestRank INTEGER);
-INSERT INTO Account VALUES(0, 0, 1, 0, '0', '0', '0', '', '', 0, '0,0,0,0,0,0,0,0,0', '1,0', '0,0,0,0,0', '{}', 0, '', '', 0, 1);
+INSERT INTO Account VALUES(0, 0, 1, 0, '0', '0', '0', '', '', 0, '0,0,0,0,0,0,0,0,0', '1,0', '0,0,0,1,0', '{}', 0, '', '', 0, 1);
 CREATE TABLE Hero(ID INTEGER, Lv INTEGER, Step INTEGER);
 CREATE TABLE Equip(ID INTEGER, Lv INTEGER, Step INTEGER, Host INTEGER DEFAULT 0, HostPos INTEGER DEFAULT 0);
 CREATE TABLE EquipPiece(ID INTEGER, Count INTEGER);
