@@ -63,8 +63,9 @@ public class BattleTests
 	[Fact]
 	public void AnOutclassedTeamLosesWithoutStarsAndOnlyTheTryCounts()
 	{
-		// Level 23 (cleared once) against monsters of level 45: 莉雅 at level 1 falls.
-		using (Game game = Save("2:1:1:1", 23))
+		// Level 22 (cleared once) against monsters of level 43: 莉雅 at level 1 falls. Below level 24 a
+		// lost level always brings the send offer (from level 24 on, only on half of the losses).
+		using (Game game = Save("2:1:1:1", 22))
 		{
 			string[] keys = { "Return", "wait 6", "Return", "Return", "UpArrow", "RightArrow", "Return" };
 			string[] s = Fight(game, keys, 25, "Return", "wait 6");
@@ -73,10 +74,10 @@ public class BattleTests
 			Assert.DoesNotContain("reward", result);
 			string back = s.Last();
 			Assert.DoesNotContain("BattlePanel", back);
-			Assert.True(back.Contains("SendPanel") || back.Contains("SendHeroPanel") || back.Contains("LevelDetailPanel"));
-			Assert.Equal(1L, game.Query("SELECT Star FROM Level WHERE ID=23"));
-			Assert.Equal(1L, game.Query("SELECT ChallengeTimes FROM Level WHERE ID=23"));
-			Assert.Null(game.Query("SELECT Star FROM Level WHERE ID=24"));
+			Assert.Contains("SendPanel", back);
+			Assert.Equal(1L, game.Query("SELECT Star FROM Level WHERE ID=22"));
+			Assert.Equal(1L, game.Query("SELECT ChallengeTimes FROM Level WHERE ID=22"));
+			Assert.Null(game.Query("SELECT Star FROM Level WHERE ID=23"));
 			Assert.Equal(145L, game.Query("SELECT Power FROM Account"));
 			Assert.Equal(1200L, game.Query("SELECT Coin FROM Account"));
 		}

@@ -26,7 +26,8 @@ public class Game : IDisposable
 	/// <summary>A save whose tutorial is done.</summary>
 	public Game WithPlayedSave()
 	{
-		WithSave("Guide='9,1,2,2,2', Team='0,1,0,0,0,0,0,0,0', Power=150, Coin=1200, Diamond=30, LoginDate=$1, Action='{\"clicksendbtn\":0,\"buysend\":0,\"clicksendherobtn\":0,\"buysendhero\":0,\"pay\":0}'", DateTime.Now.ToString());
+		WithSave("Guide=$1, Team=$2, Power=$3, Coin=$4, Diamond=$5, LoginDate=$6, Action=$7", "9,1,2,2,2", "0,1,0,0,0,0,0,0,0", 150, 1200, 30, DateTime.Now.ToString(),
+			"{\"clicksendbtn\":0,\"buysend\":0,\"clicksendherobtn\":0,\"buysendhero\":0,\"pay\":0}");
 		Sql("INSERT INTO Hero(ID,Lv,Step) VALUES(1,1,1)");
 		return this;
 	}
@@ -44,13 +45,15 @@ public class Game : IDisposable
 		}
 	}
 
-	public object Query(string sql)
+	public object Query(string sql, params object[] values)
 	{
 		using (SqliteConnection c = new SqliteConnection("Data Source=" + SavePath + ";Pooling=False"))
 		{
 			c.Open();
 			SqliteCommand cmd = c.CreateCommand();
 			cmd.CommandText = sql;
+			for (int i = 0; i < values.Length; i++)
+				cmd.Parameters.AddWithValue("$" + (i + 1), values[i]);
 			return cmd.ExecuteScalar();
 		}
 	}

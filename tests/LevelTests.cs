@@ -8,14 +8,14 @@ public class LevelTests
 	// Main menu, then Battle: the map, opened at the newest level's chapter.
 	static readonly string[] ToMap = { "Return", "wait 6", "Return" };
 
-	/// <summary>A played save with the given Level rows "(id,star,tries),...", and the counters a save the
-	/// game made itself holds (the sweep reads "pay" from them).</summary>
-	static Game Played(string levels = null)
+	/// <summary>A played save with the given Level rows, three numbers each (id, star, tries), and the counters
+	/// a save the game made itself holds (the sweep reads "pay" from them).</summary>
+	static Game Played(params int[] levels)
 	{
 		Game game = new Game().WithPlayedSave();
 		game.Sql("UPDATE Account SET FreeMopUpCount=10, Action='{\"clicksendbtn\":0,\"buysend\":0,\"clicksendherobtn\":0,\"buysendhero\":0,\"pay\":0}'");
-		if (levels != null)
-			game.Sql("INSERT INTO Level(ID,Star,ChallengeTimes) VALUES" + levels);
+		for (int i = 0; i < levels.Length; i += 3)
+			game.Sql("INSERT INTO Level(ID,Star,ChallengeTimes) VALUES($1,$2,$3)", levels[i], levels[i + 1], levels[i + 2]);
 		return game;
 	}
 
@@ -29,7 +29,7 @@ public class LevelTests
 	[Fact]
 	public void BattleOpensTheMapThenAChapterAndShowsTheFocusedLevel()
 	{
-		using (Game game = Played("(1,2,0)"))
+		using (Game game = Played(1, 2, 0))
 		{
 			string[] s = Screens(game.Play(Keys("Return", "UpArrow", "RightArrow", "Escape", "Escape", "Escape")));
 			Assert.Contains("scaler \"精灵之森\"", s[3]);
@@ -55,7 +55,7 @@ public class LevelTests
 	[Fact]
 	public void UpAndDownTurnTheMapPagesUpToTheNewestMap()
 	{
-		using (Game game = Played("(12,3,0)"))
+		using (Game game = Played(12, 3, 0))
 		{
 			string[] s = Screens(game.Play(Keys("UpArrow", "UpArrow", "DownArrow", "DownArrow")));
 			Assert.Contains("野兽哨塔", s[3]);
@@ -78,7 +78,7 @@ public class LevelTests
 	[Fact]
 	public void AChapterWithFourStarsOffersItsFirstBoxOnce()
 	{
-		using (Game game = Played("(1,3,0),(2,1,0)"))
+		using (Game game = Played(1, 3, 0, 2, 1, 0))
 		{
 			string[] s = Screens(game.Play(Keys("Return", "Return", "Return", "Escape", "Return")));
 			Assert.Contains("dot \"●\"", s[3]);
@@ -102,7 +102,7 @@ public class LevelTests
 	[Fact]
 	public void SweepingAThreeStarLevelSpendsStaminaAndTriesAndKeepsTheRewards()
 	{
-		using (Game game = Played("(1,3,0)"))
+		using (Game game = Played(1, 3, 0))
 		{
 			string[] more = Enumerable.Repeat(new[] { "Return", "wait 1" }, 12).SelectMany(x => x).ToArray();
 			string output = game.Play(Keys(SweepLevel1.Concat(more).ToArray()));
@@ -128,7 +128,7 @@ public class LevelTests
 	public void TheRewardPopUpsPlayOneByOneBeforeTheSweepCanBeClosed()
 	{
 		// Level 16 drops pieces of 秘银长枪 and 星辰战袍, nine of each already held: pieces gather into equipment.
-		using (Game game = Played("(16,3,0)"))
+		using (Game game = Played(16, 3, 0))
 		{
 			game.Sql("INSERT INTO EquipPiece(ID,Count) VALUES(3,9),(8,9)");
 			string[] more = Enumerable.Repeat(new[] { "Return", "wait 1" }, 20).SelectMany(x => x).ToArray();
@@ -144,24 +144,24 @@ public class LevelTests
 				Assert.Equal(1, popUps.Count(p => s[i].Contains(p + "\n")));
 			}
 			Assert.DoesNotContain(popUps, p => s[end].Contains(p + "\n"));
-			// Every piece of equipment made was shown by name.
+			// Every piece of equipment made was shown by name, and none other: the drops are rolled, so
+			// the save tells which were made (each run drops 秘银长枪 pieces at 60%, 星辰战袍 pieces at 40%).
 			string made = string.Concat(s.Where(x => x.Contains("PieceFullPanel\n")));
 			foreach (var equip in new[] { new { id = 3, name = "秘银长枪" }, new { id = 8, name = "星辰战袍" } })
-				if (game.Query("SELECT COUNT(*) FROM Equip WHERE ID=" + equip.id) is long n && n > 0)
-					Assert.Contains("title \"" + equip.name + "\"", made);
+				Assert.Equal(game.Query("SELECT COUNT(*) FROM Equip WHERE ID=$1", equip.id) is long n && n > 0, made.Contains("title \"" + equip.name + "\""));
 		}
 	}
 
 	[Fact]
 	public void ThreeStarsOfferNoBoxEightOfferTheSecond()
 	{
-		using (Game game = Played("(1,3,0)"))
+		using (Game game = Played(1, 3, 0))
 		{
 			string[] s = Screens(game.Play(Keys("Return")));
 			Assert.DoesNotContain("dot \"●\"", s[3]);
 			Assert.DoesNotContain("LevelBoxPanel", s[4]);
 		}
-		using (Game game = Played("(1,3,0),(2,3,0),(3,2,0)"))
+		using (Game game = Played(1, 3, 0, 2, 3, 0, 3, 2, 0))
 		{
 			game.Sql("INSERT INTO Chapter(ID,BoxRewardStat) VALUES(1,1)");
 			string[] s = Screens(game.Play(Keys("Return", "Return")));
@@ -174,12 +174,12 @@ public class LevelTests
 	[Fact]
 	public void SweepChecksUnlockThenStarsThenTriesThenStamina()
 	{
-		// Each refusal leaves stamina, tries and free sweeps as they were.
-		Func<string, string, string> sweep = (levels, account) =>
+		// Each refusal leaves stamina, tries and free sweeps as they were. sweep(star, tries, power, free sweeps) on level 1.
+		Func<int, int, int, int, string> sweep = (star, tries, power, free) =>
 		{
-			using (Game game = Played(levels))
+			using (Game game = Played(1, star, tries))
 			{
-				game.Sql("UPDATE Account SET " + account);
+				game.Sql("UPDATE Account SET Power=$1, FreeMopUpCount=$2", power, free);
 				string before = game.Query("SELECT Power || ',' || FreeMopUpCount FROM Account") + "," + game.Query("SELECT ChallengeTimes FROM Level WHERE ID=1");
 				string screen = Game.LastScreen(game.Play(Keys(SweepLevel1)));
 				Assert.DoesNotContain("MopUpPanel", screen);
@@ -187,10 +187,10 @@ public class LevelTests
 				return screen;
 			}
 		};
-		Assert.Contains("开启扫荡功能！", sweep("(1,1,0)", "FreeMopUpCount=0"));
-		Assert.Contains("未达成三星,无法扫荡！", sweep("(1,1,0)", "Power=150"));
-		Assert.Contains("今日关卡挑战次数用完！", sweep("(1,3,5)", "Power=150"));
-		string tired = sweep("(1,3,0)", "Power=20");
+		Assert.Contains("开启扫荡功能！", sweep(1, 0, 150, 0));
+		Assert.Contains("未达成三星,无法扫荡！", sweep(1, 0, 150, 10));
+		Assert.Contains("今日关卡挑战次数用完！", sweep(3, 5, 150, 10));
+		string tired = sweep(3, 0, 20, 10);
 		Assert.Contains("体力不足", tired);
 		Assert.Contains("power \"20/150\"", tired);
 	}

@@ -9,12 +9,12 @@ using Xunit;
 public class ShopTests
 {
 	// The counters a save made by the game holds (SaveData.Init).
-	const string Counters = "Action='{\"clicksendbtn\":0,\"buysend\":0,\"clicksendherobtn\":0,\"buysendhero\":0,\"pay\":0}'";
+	const string Counters = "{\"clicksendbtn\":0,\"buysend\":0,\"clicksendherobtn\":0,\"buysendhero\":0,\"pay\":0}";
 
 	static Game PlayedSave()
 	{
 		Game game = new Game().WithPlayedSave();
-		game.Sql("UPDATE Account SET " + Counters);
+		game.Sql("UPDATE Account SET Action=$1", Counters);
 		return game;
 	}
 

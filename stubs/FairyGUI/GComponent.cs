@@ -160,7 +160,7 @@ namespace FairyGUI
         internal readonly List<string> pages = new List<string>();
         internal int _selected;
 
-        public Controller() { onChanged = new EventListener(this, "onChanged"); }
+        public Controller() { onChanged = new EventListener(); }
 
         public int pageCount { get { return pages.Count; } }
         public string GetPageName(int index) { return pages[index]; }

@@ -8,41 +8,15 @@ using UnityEngine.EventSystems;
 namespace FairyGUI
 {
     public delegate void EventCallback0();
-    public delegate void EventCallback1(EventContext context);
     public delegate void PlayCompleteCallback();
-
-    public class EventContext
-    {
-        public object sender;
-        public string type;
-        public object data;
-    }
 
     /// <summary>A list of handlers. Adding the same method twice keeps one; handlers run at once on Call.</summary>
     public class EventListener
     {
-        readonly object owner;
-        readonly string type;
         EventCallback0 cb0;
-        EventCallback1 cb1;
-
-        public EventListener(object owner, string type) { this.owner = owner; this.type = type; }
 
         public void Add(EventCallback0 callback) { cb0 -= callback; cb0 += callback; }
-        public void Add(EventCallback1 callback) { cb1 -= callback; cb1 += callback; }
-        public void Remove(EventCallback0 callback) { cb0 -= callback; }
-        public void Remove(EventCallback1 callback) { cb1 -= callback; }
-        public void Set(EventCallback0 callback) { Clear(); Add(callback); }
-        public void Set(EventCallback1 callback) { Clear(); Add(callback); }
-        public void Clear() { cb0 = null; cb1 = null; }
-        public bool isEmpty { get { return cb0 == null && cb1 == null; } }
-
-        public void Call() { Call(null); }
-        public void Call(object data)
-        {
-            cb1?.Invoke(new EventContext { sender = owner, type = type, data = data });
-            cb0?.Invoke();
-        }
+        public void Call() { cb0?.Invoke(); }
     }
 
     /// <summary>The Unity side of a GObject: only its GameObject is used by the game.</summary>
@@ -88,7 +62,7 @@ namespace FairyGUI
             var go = new GameObject(GetType().Name);
             go.AddComponent<GObjectClickRelay>().owner = this;
             displayObject = new DisplayObject(go);
-            onClick = new EventListener(this, "onClick");
+            onClick = new EventListener();
         }
 
         public string name
@@ -142,7 +116,6 @@ namespace FairyGUI
 
         public Vector2 scale { get { return new Vector2(_scaleX, _scaleY); } set { SetScale(value.x, value.y); } }
         public float scaleX { get { return _scaleX; } set { SetScale(value, _scaleY); } }
-        public float scaleY { get { return _scaleY; } set { SetScale(_scaleX, value); } }
         public void SetScale(float sx, float sy)
         {
             _scaleX = sx; _scaleY = sy;

@@ -59,7 +59,6 @@ namespace FairyGUI
     {
         public bool supportStencil;
         public GoWrapper(GameObject go) { gameObject = go; }
-        public GameObject wrapTarget { get { return gameObject; } }
     }
 
     public class GGraph : GObject

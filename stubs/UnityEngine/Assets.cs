@@ -31,20 +31,18 @@ namespace UnityEngine
 
     public class AudioClip : Object { }
 
-    /// <summary>Plays nothing: it keeps its settings and whether it "plays" (a looping or started clip plays until stopped).</summary>
+    /// <summary>Plays nothing: it keeps its settings.</summary>
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
         public float volume = 1f;
         public bool loop;
-        bool playing;
-        public bool isPlaying { get { return playing && clip != null; } }
-        public void Play() { playing = true; }
-        public void PlayDelayed(float delay) { playing = true; }
+        public void Play() { }
+        public void PlayDelayed(float delay) { }
         public void PlayOneShot(AudioClip clip) { }
-        public void Pause() { playing = false; }
-        public void UnPause() { if (clip != null) playing = true; }
-        public void Stop() { playing = false; }
+        public void Pause() { }
+        public void UnPause() { }
+        public void Stop() { }
     }
 
     /// <summary>Loads from &lt;output&gt;/Resources: &lt;path&gt;.prefab gives a GameObject asset, .txt/.xml/.json/.bytes a TextAsset; else null.</summary>

@@ -89,13 +89,6 @@ namespace UnityEngine
             return Values.TryGetValue(key, out string v) && v.StartsWith("i") && int.TryParse(v.Substring(1), out int i) ? i : defaultValue;
         }
         public static void SetInt(string key, int value) { Values[key] = "i" + value; Save(); }
-        public static string GetString(string key) { return GetString(key, ""); }
-        public static string GetString(string key, string defaultValue)
-        {
-            return Values.TryGetValue(key, out string v) && v.StartsWith("s") ? v.Substring(1) : defaultValue;
-        }
-        public static void SetString(string key, string value) { Values[key] = "s" + value; Save(); }
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static void DeleteAll() { Values.Clear(); Save(); }
         public static void Save()
         {

@@ -103,7 +103,6 @@ namespace UnityEngine
         public static float time { get { return (float)timeD; } }
         public static float deltaTime { get; private set; }
         public static float timeScale = 1f;
-        public static float fixedDeltaTime { get { return Player.step; } }
         /// <summary>Unscaled game time (not the machine's clock).</summary>
         public static float realtimeSinceStartup { get { return (float)unscaledD; } }
         internal static int frameCount;

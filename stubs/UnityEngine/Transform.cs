@@ -42,7 +42,6 @@ namespace UnityEngine
             if (worldPositionStays) position = world;
         }
 
-        public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
         public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
