@@ -279,13 +279,29 @@ public partial class BattleManager
         }
         MainMenu.GetInstance().backtype = win ? BackMainType.LEVELWIN : BackMainType.LEVELLOSE;
         List<Reward> rewards = new List<Reward>();
+        List<RewardProcess> process = new List<RewardProcess>();
         if (win)
         {
             GameManager.GetInstance().savedata.UpdateLevelSave(currentlevel.id, stars);
             rewards = GameManager.GetInstance().localdata.GetLevelReward(currentlevel.id);
-            GameManager.GetInstance().ToGetReward(rewards);
+            process = GameManager.GetInstance().ToGetReward(rewards, true);
         }
-        BattlePanel.GetInstance().ShowResult(win, stars, rewards, () => End(win));
+        BattlePanel.GetInstance().ShowResult(win, stars, rewards, () => ShowProcess(process, () => End(win)));
+    }
+
+    /// <summary>
+    /// After the result, the pieces made full, the equipment composed or stepped up, as the ten-draw shows
+    /// them (the result already lists the drops); then next.
+    /// </summary>
+    static void ShowProcess(List<RewardProcess> process, System.Action next)
+    {
+        if (process.Count == 0)
+        {
+            next();
+            return;
+        }
+        ShowAllRewardManager.GetInstance().SetOverCallBack(next);
+        ShowAllRewardManager.GetInstance().BeginShow(process, false, null, true);
     }
 
     /// <summary>
@@ -330,7 +346,8 @@ public partial class BattleManager
         enemylist.Clear();
     }
 
-    /// <summary>Clears the field and goes back to the main menu (an offer follows a won level).</summary>
+    /// <summary>Clears the field and goes back to the main menu (an offer follows a won level, unless a guide or
+    /// an unlock opened there).</summary>
     void End(bool win)
     {
         ClearField();
@@ -338,7 +355,7 @@ public partial class BattleManager
         LoadingPanel.GetInstance().UnloadScene(() =>
         {
             MainMenu.GetInstance().Show(true);
-            if (win && battletype == BattleType.NORMAL)
+            if (win && battletype == BattleType.NORMAL && !MainMenu.GetInstance().guiding)
                 GameManager.GetInstance().CheckSend(true);
         });
     }

@@ -78,7 +78,7 @@ public class ControlUITVG : MonoBehaviour
 			if (backAction != null)
 				backAction();
 			else if (backBtn != null)
-				backBtn.tvOnClick();
+				BackButton().tvOnClick();
 		}
 		else if (Input.GetKeyDown(KeyCode.UpArrow))
 		{
@@ -242,6 +242,16 @@ public class ControlUITVG : MonoBehaviour
 					if (Choosable(other.buttons[i]))
 						return other.buttons[i];
 		return null;
+	}
+
+	/// <summary>The back button; a hidden one gives way to a shown one of the grids beside it, as in StartButton.</summary>
+	TVBtnG BackButton()
+	{
+		if (!Choosable(backBtn))
+			foreach (ControlUITVG other in gameObject.GetComponents<ControlUITVG>())
+				if (Choosable(other.backBtn))
+					return other.backBtn;
+		return backBtn;
 	}
 
 	/// <summary>Makes b the focused button; it is shown as chosen only while this grid is on top.</summary>

@@ -29,9 +29,12 @@ public class GiftPanel : GPanelBase
 		ctvg.backBtn = UIManager.GetInstance().AddTvBtnG(closebtn);
 		GObject surebtn = c.GetChild("SureBtn");
 		surebtn.onClick.Add(Redeem);
+		TVBtnG codebtn = UIManager.GetInstance().AddTvBtnG(c.GetChild("code"));
+		codebtn.btntype = TVBtnG.btnType.INPUT;
 		List<TVBtnG> btnlist = new List<TVBtnG>();
+		btnlist.Add(codebtn);
 		btnlist.Add(UIManager.GetInstance().AddTvBtnG(surebtn));
-		ctvg.refreshButtonsTable(btnlist, btnlist.Count, btnlist.Count, 1);
+		ctvg.refreshButtonsTable(btnlist, 2, 1, 2, 0, 0);
 	}
 
 	void Redeem()

@@ -343,6 +343,9 @@ public class MainMenu : GPanelBase {
 	public ControlUITVG control;
 	
 	public BackMainType backtype;
+
+	// Whether the last Show opened a guide or an unlock (CheckGuide), which then has the remote.
+	public bool guiding;
 	
 	private MonoComponent mono;
 	
@@ -907,7 +910,7 @@ public class MainMenu : GPanelBase {
 				break;
 			}
 			
-			GameManager.GetInstance().CheckGuide();
+			guiding = GameManager.GetInstance().CheckGuide();
 		}
 		else
 		{

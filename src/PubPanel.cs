@@ -5,7 +5,8 @@ using FairyGUI;
 /// <summary>
 /// The summon screen: heroes and equipment drawn for coins or diamonds. Its remote buttons, in
 /// order: 1 the coin hero summon (B heroes), 2 the supreme hero summon (A and S heroes, diamonds),
-/// 3 the supreme ten-draw of equipment (diamonds), 4 the coin equipment summon.
+/// 3 the supreme ten-draw of equipment (diamonds), 4 the coin equipment summon; the last two only
+/// once the equipment is unlocked.
 /// </summary>
 public class PubPanel : GPanelBase
 {
@@ -42,6 +43,9 @@ public class PubPanel : GPanelBase
 		buttons.Add(AddButton("diamondBtn", diamondPrice, DiamondBuyAction));
 		buttons.Add(AddButton("tenBtn", tenPrice, TenBuyAction));
 		buttons.Add(AddButton("equipCoinBtn", equipCoinPrice, () => equipCoinBuyAction(false)));
+		// The equipment summons come with the main menu's equipment button (MainMenu.SetUnlockProcess).
+		List<int> guide = GameManager.GetInstance().savedata.account.guide;
+		gcom.GetChild("equipTitle").visible = gcom.GetChild("tenBtn").visible = gcom.GetChild("equipCoinBtn").visible = guide[0] == 9 && guide[2] > 0;
 		control.refreshButtonsTable(buttons, buttons.Count, 2, 0, 0, 0);
 
 		AccountUI account = new AccountUI();

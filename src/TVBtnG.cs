@@ -121,9 +121,8 @@ public class TVBtnG : MonoBehaviour {
         }
 
         if (btntype == btnType.INPUT) {
-            // INPUT buttons need a child named "title" that is a text input. Otherwise asTextInput
-            // gives null and the focus calls fail.
-            GTextInput ti = gobj.asCom.GetChild("title").asTextInput;
+            // An INPUT button is a text input itself, or a component whose child "title" is one.
+            GTextInput ti = gobj.asTextInput ?? gobj.asCom.GetChild("title").asTextInput;
             ti.focusable = true;
             ti.RequestFocus();
         }

@@ -84,6 +84,35 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void ADropThatFillsASetOfPiecesShowsTheComposeAfterTheResult()
+	{
+		// Level 1 always drops two pieces of a B weapon (铁剑 or 猎人短弓), eight of each already held.
+		using (Game game = Save("2:12:30:3,5:1:30:1").WithData("UPDATE LevelReward SET Chance=100 WHERE LevelID=1"))
+		{
+			game.Sql("INSERT INTO EquipPiece(ID,Count) VALUES(1,8),(2,8)");
+			string[] s = Fight(game, ToNewestLevel, 15, "Return", "wait 3", "Return", "wait 6");
+			int full = Array.FindIndex(s, x => x.Contains("head \"碎片集齐\""));
+			Assert.Contains("战斗胜利", s[full]);   // after the result, still behind it
+			Assert.Contains("head \"合成装备\"", s[full + 1]);
+			Assert.Contains("SendPanel", s.Last());
+			Assert.Equal(1L, game.Query("SELECT COUNT(*) FROM Equip"));
+		}
+	}
+
+	[Fact]
+	public void TheFirstPieceOpensTheEquipmentUnlockAndNoOfferCoversIt()
+	{
+		using (Game game = Save("2:12:30:3,5:1:30:1").WithData("UPDATE LevelReward SET Chance=100 WHERE LevelID=1"))
+		{
+			game.Sql("UPDATE Account SET Guide='9,1,0,2,2'");
+			string[] s = Fight(game, ToNewestLevel, 15, "Return", "wait 6");
+			Assert.Contains("新功能开启：装备", s.Last());
+			Assert.Equal("SureBtn \"确定\"", Game.Focus(s.Last()));
+			Assert.DoesNotContain("SendPanel", s.Last());
+		}
+	}
+
+	[Fact]
 	public void ANormalAttackHitsTheFrontmostSlotAndKillsAtZero()
 	{
 		// 莉雅 (attack 42) against 蓝果冻 (front, defence 4) and 绿果冻 (middle): 42*42/46 = 38 a hit.

@@ -170,6 +170,7 @@ public class EquipTests
 			Assert.Equal(12, s[9].Split("heroCard").Length - 1);
 			Assert.Contains("HeroName \"莉雅\"", s[10]);
 			Assert.Contains("Story1", s[10]);
+			Assert.DoesNotContain("Story2", s[10]);   // one story at one star
 			Assert.Contains("未获得此战娘", s[13]);
 			Assert.Equal("diamondBtn \"至尊召唤\"", Game.Focus(s[14]));
 		}

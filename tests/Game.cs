@@ -37,21 +37,39 @@ public class Game : IDisposable
 	/// <summary>Runs the program from a copy whose Resources/config.txt holds the given text.</summary>
 	public Game WithConfig(string config)
 	{
-		string copy = Path.Combine(dataDir, "app");
-		foreach (string file in Directory.GetFiles(app, "*", SearchOption.AllDirectories))
-		{
-			string to = Path.Combine(copy, Path.GetRelativePath(app, file));
-			Directory.CreateDirectory(Path.GetDirectoryName(to));
-			File.Copy(file, to);
-		}
-		File.WriteAllText(Path.Combine(copy, "Resources", "config.txt"), config);
-		app = copy;
+		File.WriteAllText(Path.Combine(Copy(), "Resources", "config.txt"), config);
 		return this;
+	}
+
+	/// <summary>Runs the program from a copy whose game data (hylmdata.db) the SQL has changed.</summary>
+	public Game WithData(string sql, params object[] values)
+	{
+		Run(Path.Combine(Copy(), "StreamingAssets", "hylmdata.db"), sql, values);
+		return this;
+	}
+
+	/// <summary>The copy of the program the next plays run from, made on the first call.</summary>
+	string Copy()
+	{
+		string copy = Path.Combine(dataDir, "app");
+		if (app != copy)
+			foreach (string file in Directory.GetFiles(app, "*", SearchOption.AllDirectories))
+			{
+				string to = Path.Combine(copy, Path.GetRelativePath(app, file));
+				Directory.CreateDirectory(Path.GetDirectoryName(to));
+				File.Copy(file, to);
+			}
+		return app = copy;
 	}
 
 	public void Sql(string sql, params object[] values)
 	{
-		using (SqliteConnection c = new SqliteConnection("Data Source=" + SavePath + ";Pooling=False"))
+		Run(SavePath, sql, values);
+	}
+
+	static void Run(string db, string sql, object[] values)
+	{
+		using (SqliteConnection c = new SqliteConnection("Data Source=" + db + ";Pooling=False"))
 		{
 			c.Open();
 			SqliteCommand cmd = c.CreateCommand();

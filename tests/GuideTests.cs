@@ -88,6 +88,9 @@ public class GuideTests
 			game.Sql("INSERT INTO Hero(ID,Lv,Step) VALUES(2,1,1)");
 			string output = game.Play(Pages(1).Concat(new[] { "Return", "wait 2", "Return", "wait 3", "Return", "wait 2", "Return", "wait 2" }).ToArray());
 			Assert.Contains(Screens(output), x => x.Contains("NewHeroPanel") && x.Contains("说话新战娘"));
+			// No equipment summons before the equipment unlock.
+			Assert.Contains(Screens(output), x => x.Contains("PubPanel"));
+			Assert.DoesNotContain(Screens(output), x => x.Contains("equipCoinBtn"));
 			Assert.Contains("guide04", Game.LastScreen(output));
 			Assert.Contains("TrainBtn \"训练\"", Game.LastScreen(output));
 			Assert.Equal(1L, game.Query("SELECT Step FROM Hero WHERE ID=2"));
@@ -179,7 +182,8 @@ public class GuideTests
 		using (Game game = AtStage("9,0,2,2,2"))
 		{
 			string[] toArena = { "Return", "wait 6", "UpArrow", "Return", "wait 2" };
-			string output = game.Play(toArena.Concat(new[] { "Return", "wait 2", "Return", "wait 3", "Return", "wait 2" }).ToArray());
+			// Back goes on as the continue button does.
+			string output = game.Play(toArena.Concat(new[] { "Return", "wait 2", "Escape", "wait 3", "Escape", "wait 2" }).ToArray());
 			Assert.Contains(Screens(output), x => x.Contains("RankNotePanel") && x.Contains("guideArena\n  说话3"));
 			string screen = Game.LastScreen(output);
 			Assert.DoesNotContain("guideArena", screen);

@@ -128,17 +128,17 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void GiftButtonOpensTheGiftScreen()
+	public void GiftScreenAsksForACodeAndRefusesAnUnknownOne()
 	{
 		using (Game game = PlayedSave())
 		{
 			string output = game.Play("Return", "wait 6", "LeftArrow", "LeftArrow", "LeftArrow", "LeftArrow", "LeftArrow", "LeftArrow", "LeftArrow", "LeftArrow",
-				"Return", "Return");
+				"Return", "DownArrow", "Return", "Return", "UpArrow", "type ABC", "DownArrow", "Return");
 			string[] screens = output.Split("=== ");
 			Assert.Contains("GiftPanel", screens[12]);
-			Assert.Equal("SureBtn \"兑换\"", Game.Focus(screens[12]));
-			// The remote types nothing: redeeming an empty code asks for one.
-			Assert.Contains("NoticePanel\n  title \"请输入礼包码\"", Game.LastScreen(output));
+			Assert.Equal("code", Game.Focus(screens[12]));
+			Assert.Contains("NoticePanel\n  title \"请输入礼包码\"", screens[14]);
+			Assert.Contains("NoticePanel\n  title \"礼包码无效\"", Game.LastScreen(output));
 		}
 	}
 

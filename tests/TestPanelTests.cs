@@ -16,18 +16,18 @@ public class TestPanelTests
 	}
 
 	[Fact]
-	public void MoneyToolAddsTheFieldsAmountsToTheTopBarAndTheSave()
+	public void MoneyToolAddsTheTypedAmounts()
 	{
 		using (Game game = new Game().WithPlayedSave())
 		{
-			string output = game.Play(Then("Return"));
+			// The diamond field is left of 加钱: focused, it takes the typed amount; the gold field stays empty.
+			string output = game.Play(Then("LeftArrow", "type 5", "RightArrow", "Return"));
 			string screen = Game.LastScreen(output);
-			Assert.Contains("TestPanel", screen);
+			Assert.Contains("> diamond \"5\"", output);
 			Assert.Equal("moneyBtn \"加钱\"", Game.Focus(screen));
-			Assert.Contains("coin \"11200\"", screen);
-			Assert.Contains("diamond \"1030\"", screen);
-			Assert.Equal(11200L, game.Query("SELECT Coin FROM Account"));
-			Assert.Equal(1030L, game.Query("SELECT Diamond FROM Account"));
+			Assert.Contains("diamond \"35\"", screen);
+			Assert.Equal(1200L, game.Query("SELECT Coin FROM Account"));
+			Assert.Equal(35L, game.Query("SELECT Diamond FROM Account"));
 		}
 	}
 

@@ -159,6 +159,7 @@ namespace FairyGUI
         public readonly EventListener onChanged;
         internal readonly List<string> pages = new List<string>();
         internal int _selected;
+        internal string drives;   // the child whose controller of this name follows the page
 
         public Controller() { onChanged = new EventListener(); }
 
@@ -187,6 +188,7 @@ namespace FairyGUI
             if (value == _selected) return false;
             _selected = value;
             parent?.ApplyGears(this);
+            if (drives != null) parent.GetChild(drives).asCom.GetController(name).Select(value);
             return true;
         }
     }

@@ -7,6 +7,8 @@
 //     <component name="MainMenu" width="1280" height="720">   a top-level element = one creatable object
 //       <controller name="c1" pages="说话1,引导进入训练场,p2" selected="0"/>   pages: names, comma-separated;
 //                                                       pages="4" means 4 pages with empty names; selected: default 0
+//       <controller name="c1" pages="3" drives="scaler"/>   a page change also sets the page of the controller of
+//                                                       the same name of child component "scaler" (a change-page action)
 //       <transition name="openAct" duration="0.3"/>    Play's callback runs duration seconds later (default 0: next frame)
 //       <transition name="open" visible="true"/>       also shows the component as play starts ("false": hides it at the end)
 //       <text name="des" text="[color=#FF0000]hi[/color]"/>     or the text as element content:
@@ -136,7 +138,7 @@ namespace FairyGUI
                 string tag = ce.Name.LocalName;
                 if (tag == "controller")
                 {
-                    var ctl = new Controller { name = Attr(ce, "name") ?? "", parent = c };
+                    var ctl = new Controller { name = Attr(ce, "name") ?? "", parent = c, drives = Attr(ce, "drives") };
                     string pages = Attr(ce, "pages") ?? "";
                     if (int.TryParse(pages, out int n)) ctl.pages.AddRange(Enumerable.Repeat("", n));
                     else if (pages.Length > 0) ctl.pages.AddRange(pages.Split(','));
