@@ -87,9 +87,9 @@ public class BattleTests
 	public void ADropThatFillsASetOfPiecesShowsTheComposeAfterTheResult()
 	{
 		// Level 1 always drops two pieces of a B weapon (铁剑 or 猎人短弓), eight of each already held.
-		using (Game game = Save("2:12:30:3,5:1:30:1").WithData("UPDATE LevelReward SET Chance=100 WHERE LevelID=1"))
+		using (Game game = Save("2:12:30:3,5:1:30:1").WithData("UPDATE LevelReward SET Chance=$1 WHERE LevelID=$2", 100, 1))
 		{
-			game.Sql("INSERT INTO EquipPiece(ID,Count) VALUES(1,8),(2,8)");
+			game.Sql("INSERT INTO EquipPiece(ID,Count) VALUES($1,$3),($2,$3)", 1, 2, 8);
 			string[] s = Fight(game, ToNewestLevel, 15, "Return", "wait 3", "Return", "wait 6");
 			int full = Array.FindIndex(s, x => x.Contains("head \"碎片集齐\""));
 			Assert.Contains("战斗胜利", s[full]);   // after the result, still behind it
@@ -102,9 +102,9 @@ public class BattleTests
 	[Fact]
 	public void TheFirstPieceOpensTheEquipmentUnlockAndNoOfferCoversIt()
 	{
-		using (Game game = Save("2:12:30:3,5:1:30:1").WithData("UPDATE LevelReward SET Chance=100 WHERE LevelID=1"))
+		using (Game game = Save("2:12:30:3,5:1:30:1").WithData("UPDATE LevelReward SET Chance=$1 WHERE LevelID=$2", 100, 1))
 		{
-			game.Sql("UPDATE Account SET Guide='9,1,0,2,2'");
+			game.Sql("UPDATE Account SET Guide=$1", "9,1,0,2,2");
 			string[] s = Fight(game, ToNewestLevel, 15, "Return", "wait 6");
 			Assert.Contains("新功能开启：装备", s.Last());
 			Assert.Equal("SureBtn \"确定\"", Game.Focus(s.Last()));
