@@ -44,8 +44,7 @@ public class PubPanel : GPanelBase
 		buttons.Add(AddButton("tenBtn", tenPrice, TenBuyAction));
 		buttons.Add(AddButton("equipCoinBtn", equipCoinPrice, () => equipCoinBuyAction(false)));
 		// The equipment summons come with the main menu's equipment button (MainMenu.SetUnlockProcess).
-		List<int> guide = GameManager.GetInstance().savedata.account.guide;
-		gcom.GetChild("equipTitle").visible = gcom.GetChild("tenBtn").visible = gcom.GetChild("equipCoinBtn").visible = guide[0] == 9 && guide[2] > 0;
+		gcom.GetChild("equipTitle").visible = gcom.GetChild("tenBtn").visible = gcom.GetChild("equipCoinBtn").visible = MainMenu.GetInstance().equipbtn.visible;
 		control.refreshButtonsTable(buttons, buttons.Count, 2, 0, 0, 0);
 
 		AccountUI account = new AccountUI();
