@@ -198,9 +198,8 @@ public class ChapterItem : GPanelBase
             return;
         }
 
-        // The monster is built once per item. Later refreshes that point at a chapter with a
-        // different head keep the first monster.
-        if (!hasInttMonster)
+        // The monster is built once per item, and again when the chapter's head differs.
+        if (!hasInttMonster || monsterId != chapterinfo.head)
         {
             initMonster(chapterinfo.head);
         }

@@ -170,7 +170,8 @@ public class DicDetailPanel : GPanelBase
 		if (b)
 		{
 			// Visibility is restored because HideHero turned these off when the card was last
-			// hidden.
+			// hidden; a HideHero still pending from that hide is stopped.
+			mono.StopAllCoroutines();
 			gcom.GetChild("scaler").asCom.GetChild("Icon").visible = true;
 			gcom.GetChild("scaler").asCom.GetChild("light").visible = true;
 

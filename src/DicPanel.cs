@@ -198,6 +198,7 @@ public class DicHeroBtn:GPanelBase
 	HeroSave herosave;
 	public TVBtnG tvbtnG;
 	float lasty;
+	Material mat;
 
 	public override void Init(GComponent c)
 	{
@@ -224,8 +225,10 @@ public class DicHeroBtn:GPanelBase
 
 
 			// The material is copied before the shader swap, so the shared material on the prefab
-			// is not changed.
-			Material mat = new Material(anim.meshRenderer.material);
+			// is not changed; the copy made by the last refresh goes with the skeleton it replaces.
+			if (mat != null)
+				Object.Destroy(mat);
+			mat = new Material(anim.meshRenderer.material);
 			mat.shader = Shader.Find("Spine/SkeletonGhostG");
 			anim.customMat = mat;
 

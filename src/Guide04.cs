@@ -42,6 +42,7 @@ public class Guide04 : GPanelBase
     public override void Init(GComponent c)
     {
 		base.Init (c);
+        controls.Clear();
         // One ControlUITVG per "c1" page, so controls[i] matches child i and page i; this requires
         // the page count to equal the number of page children.
         for (int i = 0; i < GetControllerPageCount("c1"); i++)

@@ -37,6 +37,7 @@ public class GuideArena : GPanelBase
     public override void Init(GComponent c)
     {
 		base.Init (c);
+        controls.Clear();
         for (int i = 0; i < GetControllerPageCount("c1"); i++)
         {
             controls.Add(c.displayObject.gameObject.AddComponent<ControlUITVG>());

@@ -44,6 +44,7 @@ public class GuideEquip : GPanelBase
     public override void Init(GComponent c)
     {
 		base.Init (c);
+        controls.Clear();
         for (int i = 0; i < GetControllerPageCount("c1"); i++)
         {
             controls.Add(c.displayObject.gameObject.AddComponent<ControlUITVG>());

@@ -32,6 +32,7 @@ public class GuideStage : GPanelBase
     public override void Init(GComponent c)
     {
         base.Init(c);
+        controls.Clear();
         // Relies on child i of the component being the page shown by state i of "c1", so page
         // count and child order must match.
         for (int i = 0; i < GetControllerPageCount("c1"); i++)

@@ -81,8 +81,8 @@ public class HeroComparerTrain : IComparer<HeroSave>
 		}		
 }
 /// <summary>
-/// Orders heroes for the team list. Equal references compare as 0; every other pair returns 1 or -1
-/// and never 0.
+/// Orders heroes for the team list: off the team before on it, then higher quality first; heroes
+/// alike in both compare as 0.
 /// </summary>
 public class HeroComparerTeam : IComparer<HeroSave>
 {
@@ -103,9 +103,13 @@ public class HeroComparerTeam : IComparer<HeroSave>
 				{
 						return 1;
 				}
-				else if (tanum == tbnum && atinfo.quality < btinfo.quality)
+				else if ((tanum == 0) == (tbnum == 0) && atinfo.quality < btinfo.quality)
 				{
 						return 1;
+				}
+				else if ((tanum == 0) == (tbnum == 0) && atinfo.quality == btinfo.quality)
+				{
+						return 0;
 				}
 				return -1;
 		}		
@@ -307,7 +311,7 @@ public class Hero : Role
 							if(attribute.relivecount==0)
 							relive = Random.Range(0, 100) < attribute.relivePer;
 							if (!relive) {
-								if (hpslider != null)
+								if (hpslider != null && candead)
 								hpslider.Dispose ();
 							// When candead is false, lethal damage plays only a hurt animation and
 							// the unit is not reported dead.
@@ -548,7 +552,10 @@ public class Hero : Role
 									// A matching skill with no targets is skipped, so the next
 									// matching skill can reach count instead.
 									if (targetlist.Count == 0)
+									{
+											realindex--;
 											continue;
+									}
 									normalattack = true;
 									StartCoroutine(attackLogic(delegate()
 									{

@@ -559,6 +559,7 @@ public class HeroPanelDetail : HeroDetail
         };
         equiplsit.Clear();
         equipitems.Clear();
+        equipitemList.Clear();
         List<TVBtnG> buttons = new List<TVBtnG>();
         for (int i = 0; i < 4; i++)
         {
@@ -936,11 +937,11 @@ public class ChooseLevelPanel : GPanelBase
         {
             SetControllerState("c2", 1);
         }
-        // Every page except the target map's is hidden. When the target was not found, fixMapID -
-        // 1 is -1, so all pages are hidden.
+        // Every page except the chosen one (the target map's, or page 1 when the target was not
+        // found) is hidden.
         for (int i = 0; i < mapPageList.Count; i++)
         {
-            if (i != fixMapID - 1)
+            if (i != pagIndex - 1)
             {
                 mapPageList[i].gcom.visible = false;
             }

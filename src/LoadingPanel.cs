@@ -134,12 +134,14 @@ public class LoadingPanel : GPanelBase
 
     /// <summary>
     /// Hero choice: the first four loads show heroes 1 to 4 in order by the stored "Load" count;
-    /// after that a random hero from index 4 up is used, so herolist needs more than four entries.
+    /// after that a random hero from index 4 up is used, each once until all have been shown, so
+    /// herolist needs more than four entries.
     /// </summary>
     void Refresh()
     {
-        if (loadingHeroIndex.Count == 0)
+        if (loadingHeroIndex.Count <= 4)
         {
+            loadingHeroIndex.Clear();
             foreach (var hero in GameManager.GetInstance().localdata.herolist)
             {
                 loadingHeroIndex.Add(hero.id);
@@ -147,7 +149,7 @@ public class LoadingPanel : GPanelBase
         }
         int tmp = UnityEngine.Random.Range(4, loadingHeroIndex.Count);
         int heroid = loadingHeroIndex[tmp];
-        loadingHeroIndex.Remove(tmp);
+        loadingHeroIndex.RemoveAt(tmp);
         int index = 0;
         JsonData json = JsonMapper.ToObject(GameManager.GetInstance().savedata.account.action);
         if (json.Keys.Contains("Load"))

@@ -205,7 +205,7 @@ public class Monster :Role
 								
 								// The boss reference on the panel is cleared together with its
 								// disposed bar.
-								if (hpslider != null)
+								if (hpslider != null && candead)
 								{
 										hpslider.Dispose();
 										if (info.boss)
@@ -445,7 +445,11 @@ public class Monster :Role
                     attackanim = "attack1";
 							targetlist = BattleManager.GetInstance().GetAttackTarget(type, currentskill);
 							if (targetlist.Count == 0)
+							{
+									// Skipped, so the next matching skill can reach count instead.
+									realindex--;
 									continue;
+							}
 								normalattack = true;
 							StartCoroutine(attackLogic(delegate()
 							{

@@ -95,8 +95,8 @@ public class MopUpPanel : GPanelBase
         
         int showindex = 0;
         // Some slots are hidden by the chosen layout, so rewards fill the visible slots in order
-        // instead of by slot index.
-        for (int i = 0; i < showcount; i++)
+        // instead of by slot index, over all the slots until each shown reward has one.
+        for (int i = 0; i < rewarditemlist.Count && showindex < showcount; i++)
         {
             // 10个道具的显示状态有特殊要求，隐藏的道具和显示出来的道具不再对应关系
             if (rewarditemlist[i].gcom.visible)

@@ -334,8 +334,12 @@ public class StageHeroPanel : GPanelBase
 
         GameObject go1 = null;
 
-        // There is no fallback here, so a missing "hylm/hero0"+id prefab leaves go1 null.
-        go1 = Instantiate(Resources.Load("hylm/hero0" + _tmpHeroInfo.id)) as GameObject;
+        // When no prefab exists at "hylm/hero0"+id, "hylm/hero01" is shown instead.
+        if (Resources.Load("hylm/hero0" + _tmpHeroInfo.id) == null) {
+            go1 = Instantiate(Resources.Load("hylm/hero01")) as GameObject;
+        } else {
+            go1 = Instantiate(Resources.Load("hylm/hero0" + _tmpHeroInfo.id)) as GameObject;
+        }
  
         Destroy(go1.GetComponent<Hero>());
         SkeletonAnimation sp = go1.transform.FindChild("skeleton").GetComponent<SkeletonAnimation>();
@@ -747,7 +751,11 @@ public class UnlockSkillPanel : GPanelBase
 
         GameObject go = null;
 
-        go = Instantiate(Resources.Load("hylm/hero0" + _tmpHeroInfo.id)) as GameObject;
+        if (Resources.Load("hylm/hero0" + _tmpHeroInfo.id) == null) {
+            go = Instantiate(Resources.Load("hylm/hero01")) as GameObject;
+        } else {
+            go = Instantiate(Resources.Load("hylm/hero0" + _tmpHeroInfo.id)) as GameObject;
+        }
 
         Destroy(go.GetComponent<Hero>());
         SkeletonAnimation sp = go.transform.FindChild("skeleton").GetComponent<SkeletonAnimation>();

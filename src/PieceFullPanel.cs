@@ -99,7 +99,6 @@ public class PieceFullPanel : GPanelBase {
     {
         if (rewardQue.Count > 0)
         {
-            Show(true);
             EquipInfo reward = rewardQue.Dequeue();
             refresh(reward);
             return true;
@@ -112,7 +111,7 @@ public class PieceFullPanel : GPanelBase {
 
     public void refresh(EquipInfo equipInfo)
     {
-        // Show(true) here also starts the FlyWord coroutine and registers focus again each time.
+        // Show(true) here also starts the FlyWord coroutine, once per set shown.
         Show(true);
 
         gcom.GetChild("title").text = equipInfo.name;
@@ -136,6 +135,10 @@ public class PieceFullPanel : GPanelBase {
             EquipAddition add = GameManager.GetInstance().GetEquipAddition(equipInfo, 1);
             gcom.GetChild("equipText").text = add.info.des + ": " + add.value;
         }
+        else
+        {
+            gcom.GetController("c4").selectedIndex = 0;
+        }
     }
 
     IEnumerator FlyWord()
@@ -155,6 +158,10 @@ public class PieceFullPanel : GPanelBase {
     {
         if (gcom == null || transform == null)
         {
+            if (UIPackage.GetByName("rewardget") == null)
+            {
+                UIPackage.AddPackage("ui/rewardget");
+            }
             GComponent tempCom = UIPackage.CreateObject("rewardget", "PieceFullPanel").asCom;
             GRoot.inst.AddChild(tempCom);
             Init(tempCom);

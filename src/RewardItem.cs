@@ -142,7 +142,7 @@ public class RewardItem : GPanelBase {
                     break;
             }
             // For typed shard rewards, reward.id is read as a Quality, not as an item id; the
-            // first matching equipment supplies the name and frame.
+            // first matching equipment supplies the name, icon and frame.
             List<EquipInfo> list = GameManager.GetInstance().localdata.GetEquipInfoListByTypeAndQuality(equipType , (Quality) reward.id);
             if(list.Count > 0)
             {
@@ -163,6 +163,7 @@ public class RewardItem : GPanelBase {
                         break;
                 }
                 SetControllerState("c2", 1);
+                gcom.icon = "ui://Lib/" + info.icon;
                 gcom.text = info.name + "碎片";
                 counttext.text = "x" + reward.count;
             }

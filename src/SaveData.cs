@@ -830,11 +830,11 @@ public class SaveData
     {
         if (count <= 0)
             return;
-        // If either recovery timestamp gives a negative minutes component, both are reset to the
-        // current time before the purchased power is added.
+        // If either recovery timestamp lies in the future, both are reset to the current time
+        // before the purchased power is added.
         TimeSpan span = DateTime.Now - account.powerRecoverTime;
         TimeSpan span1 = DateTime.Now - account.powerRecoverBeginTime;
-        if (span.Minutes < 0 || span1.Minutes < 0)
+        if (span.TotalMinutes < 0 || span1.TotalMinutes < 0)
         {
             Debug.Log("购买体力时，修复时间" + DateTime.Now);
             account.powerRecoverTime = (DateTime.Now);

@@ -83,8 +83,9 @@ public class ShowAllRewardManager : GPanelBase {
     }
 
     /// <summary>
-    /// The callback fires once and is then cleared in CheckShowOver, so it must be set again before
-    /// every BeginShow.
+    /// The callback fires once, after the finished show is hidden, and is cleared before it runs,
+    /// so it must be set again before every BeginShow (the callback itself may set it and begin
+    /// another show).
     /// </summary>
     public void SetOverCallBack(System.Action callback)
     {
@@ -145,12 +146,13 @@ public class ShowAllRewardManager : GPanelBase {
     {
         if (showIndex >= rewardprocesslist.Count) {
             isOnShow = false;
-            if (OverCallBack != null)
-            {
-                OverCallBack();
-                OverCallBack = null;
-            }
+            System.Action over = OverCallBack;
+            OverCallBack = null;
             Show(false);
+            if (over != null)
+            {
+                over();
+            }
             return true;
         }
         return false;

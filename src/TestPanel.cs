@@ -353,16 +353,16 @@ public class TestPanel : GPanelBase
 
     void AddMoney()
     {
-        // A blank field is skipped. Non-numeric text makes int.Parse throw before the fields are
-        // cleared.
-        if (!gold.text.Trim().Equals(string.Empty))
+        // A blank field, or one that is not a number, is skipped; both fields are then cleared.
+        int value;
+        if (int.TryParse(gold.text, out value))
         {
-            GameManager.GetInstance().savedata.AddCoin(int.Parse(gold.text));
+            GameManager.GetInstance().savedata.AddCoin(value);
         }
 
-        if (!diamond.text.Trim().Equals(string.Empty))
+        if (int.TryParse(diamond.text, out value))
         {
-            GameManager.GetInstance().savedata.AddDiamond(int.Parse(diamond.text));
+            GameManager.GetInstance().savedata.AddDiamond(value);
         }
         gold.text = string.Empty;
 

@@ -126,7 +126,7 @@ public class TopPanel : GPanelBase
     public void Refresh(string myname, int myRank)
     {
         // If no entry ranks below the player, the player is placed after the whole list.
-        int mylistid = ranklist.Count;
+        int mylistid = ranklist.Count + 1;
         //先从大到小获取自己对应的位置
         for (int i = 0; i < ranklist.Count; i++)
         {

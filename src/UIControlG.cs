@@ -186,7 +186,7 @@ public class UIControlG : PanelBase {
                 item.nowBtn.Choose(false);
         }
         controlList.Clear();
-        chooseobj.enabled = false;
+        chooseobj.visible = false;
         NowShowControlUITV = null;
         ControlUITVG contro = obj.GetComponent<ControlUITVG>();
         if (contro && NowShowControlUITV != contro) {

@@ -53,6 +53,15 @@ public class ArenaTests
 			Assert.Contains("rank \"14\"\n        playerName \"小白\"\n        level \"银牌冒险者\"\n        self \"（我）\"", myRank);
 			Assert.Contains("rank \"1\"\n        medal \"◆\"\n        playerName \"风行者阿杰\"", s[12]);
 		}
+		using (Game game = Save("1,0", "2:1:1:1"))
+		{
+			// At the lowest rank, below every AI: the last AI 20th, the player 21st.
+			game.Sql("UPDATE Account SET NickName='小白'");
+			string screen = Game.LastScreen(game.Play(ToArena.Concat(new[] { "LeftArrow", "LeftArrow", "Return" }).ToArray()));
+			string myRank = screen.Substring(screen.IndexOf("MyRank"));
+			Assert.Contains("rank \"20\"\n        playerName \"胖虎\"", myRank);
+			Assert.Contains("rank \"21\"\n        playerName \"小白\"", myRank);
+		}
 	}
 
 	[Fact]

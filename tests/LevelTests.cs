@@ -50,6 +50,12 @@ public class LevelTests
 			Assert.DoesNotContain("ChooseLevelPanel", s[9]);
 			Assert.Equal("BattleBtn \"战斗\"", Game.Focus(s[9]));
 		}
+		using (Game game = Played(1, 2, 0))
+		{
+			// Level 2's third reward, an ornament piece, shown again after level 1's diamonds: the piece's icon.
+			string screen = Game.LastScreen(game.Play(Keys("Return", "UpArrow", "DownArrow")));
+			Assert.Contains("rewarditem3 \"木质护符碎片\" <ui://Lib/equip09>", screen);
+		}
 	}
 
 	[Fact]

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using Xunit;
 
 /// <summary>The start: title screen, loading, main menu, remote grid, quit, stamina and daily reset.</summary>
@@ -31,6 +33,28 @@ public class StartTests
 			Assert.Contains("diamond \"30\"", screen);
 			Assert.Contains("power \"150/150\"", screen);
 			Assert.Equal("BattleBtn \"战斗\"", Game.Focus(screen));
+		}
+	}
+
+	[Fact]
+	public void LoadingScreensAfterTheFourthShowEachLaterHeroOnceThenGoOn()
+	{
+		using (Game game = new Game().WithPlayedSave())
+		{
+			game.Sql("DELETE FROM Hero");
+			game.Sql("INSERT INTO Hero(ID,Lv,Step) VALUES(12,100,5),(2,100,5),(5,100,5),(9,100,5),(1,100,5),(10,100,5)");
+			game.Sql("UPDATE Account SET Team='12,2,5,9,1,10,0,0,0', Rank='1,0', Action=$1",
+				"{\"clicksendbtn\":0,\"buysend\":0,\"clicksendherobtn\":0,\"buysendhero\":0,\"pay\":0,\"Load\":4}");
+			// The start's loading, then six arena fights, each loaded in and out: thirteen loadings.
+			List<string> keys = new List<string> { "Return", "wait 6", "UpArrow", "Return" };
+			for (int i = 0; i < 6; i++)
+				keys.AddRange(new[] { "Return", "wait 6", "wait 60", "Return", "wait 6" });
+			List<string> heroes = game.Play(keys.ToArray()).Split("=== ").Where(x => x.Contains("\nLoadingPanel\n"))
+				.Select(x => x.Split('\n').First(l => l.Contains("heroName"))).ToList();
+			Assert.Equal(13, heroes.Count);
+			// Heroes 5..12, each once, before any comes again.
+			Assert.Equal(8, heroes.Take(8).Distinct().Count());
+			Assert.DoesNotContain(heroes, h => new[] { "莉雅", "星岚", "小蔓", "阿朵" }.Any(n => h.Contains(n)));
 		}
 	}
 

@@ -29,6 +29,15 @@ public class TestPanelTests
 			Assert.Equal(1200L, game.Query("SELECT Coin FROM Account"));
 			Assert.Equal(35L, game.Query("SELECT Diamond FROM Account"));
 		}
+		using (Game game = new Game().WithPlayedSave())
+		{
+			// Gold below the diamond field; a diamond amount that is no number is skipped, and both fields
+			// are cleared, so a second press adds nothing.
+			string output = game.Play(Then("LeftArrow", "type abc", "DownArrow", "type 5", "UpArrow", "RightArrow", "Return", "Return"));
+			Assert.DoesNotContain("gold \"5\"", Game.LastScreen(output));
+			Assert.Equal(1205L, game.Query("SELECT Coin FROM Account"));
+			Assert.Equal(30L, game.Query("SELECT Diamond FROM Account"));
+		}
 	}
 
 	[Fact]
