@@ -10,7 +10,7 @@ public class ArenaTests
 	static readonly string[] ToArena = { "Return", "wait 6", "UpArrow", "Return" };
 
 	/// <summary>A played save at the rank "rank,stars" with the team "slot:id:lv:step,...".</summary>
-	static Game Save(string rank, string team)
+	internal static Game Save(string rank, string team)
 	{
 		Game game = new Game().WithPlayedSave();
 		game.Sql("DELETE FROM Hero");

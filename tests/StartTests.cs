@@ -39,11 +39,9 @@ public class StartTests
 	[Fact]
 	public void LoadingScreensAfterTheFourthShowEachLaterHeroOnceThenGoOn()
 	{
-		using (Game game = new Game().WithPlayedSave())
+		using (Game game = ArenaTests.Save("1,0", "1:12:100:5,2:2:100:5,3:5:100:5,4:9:100:5,5:1:100:5,6:10:100:5"))
 		{
-			game.Sql("DELETE FROM Hero");
-			game.Sql("INSERT INTO Hero(ID,Lv,Step) VALUES(12,100,5),(2,100,5),(5,100,5),(9,100,5),(1,100,5),(10,100,5)");
-			game.Sql("UPDATE Account SET Team='12,2,5,9,1,10,0,0,0', Rank='1,0', Action=$1",
+			game.Sql("UPDATE Account SET Action=$1",
 				"{\"clicksendbtn\":0,\"buysend\":0,\"clicksendherobtn\":0,\"buysendhero\":0,\"pay\":0,\"Load\":4}");
 			// The start's loading, then six arena fights, each loaded in and out: thirteen loadings.
 			List<string> keys = new List<string> { "Return", "wait 6", "UpArrow", "Return" };
