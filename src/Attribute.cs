@@ -92,10 +92,10 @@ public class Attribute {
         }
     }
 
-    public void Init(MonsterInfo info, int l,int st) {
-        lv = l;
-        step = st;
-        Attribute attr = GameManager.GetInstance().GetMonsterAttribute(info, lv, st);
+    public void Init(MonsterInfo info, int lv,int step) {
+        this.lv = lv;
+        this.step = step;
+        Attribute attr = GameManager.GetInstance().GetMonsterAttribute(info, lv, step);
         hp = maxhp = attr.maxhp;
         att = attr.att;
         def = attr.def;
@@ -173,7 +173,7 @@ public class Attribute {
 
     public float GetHpPercent() {
         // maxhp of zero gives NaN or infinity.
-        return (float)hp / (float)maxhp;
+        return (float)hp / maxhp;
     }
 
     public float GetFinalAtt() {

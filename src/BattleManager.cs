@@ -62,7 +62,7 @@ public partial class BattleManager
     {
         battletype = BattleType.AI;
         opponent = ai;
-        GameManager.GetInstance().savedata.IsAIBattling(true);
+        GameManager.GetInstance().savedata.SetAIBattling(true);
         MainMenu.GetInstance().Show(false);
         LoadingPanel.GetInstance().LoadScene(SceneName, Begin);
     }
@@ -319,7 +319,7 @@ public partial class BattleManager
             save.MinusRankStar();
         while (save.account.highestRank < save.account.rank)
             save.SetHighestRank();
-        save.IsAIBattling(false);
+        save.SetAIBattling(false);
         MainMenu.GetInstance().backtype = win ? BackMainType.AIWIN : BackMainType.AILOSE;
         BattlePanel.GetInstance().ShowResult(win, save.account.rankstar, new List<Reward>(), () => End(win));
         string name = GameManager.GetInstance().localdata.GetRankInfo(save.account.rank).name;

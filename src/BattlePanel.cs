@@ -194,7 +194,7 @@ public class GuideBattlePanel : GPanelBase
     }
 
     /// <summary>Hides the skip button.</summary>
-    public void visclosebtn()
+    public void HideCloseBtn()
     {
         closebtn.visible = false;
         RefreshButtons();

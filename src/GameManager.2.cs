@@ -172,8 +172,7 @@ public class EquipSave
 	//获取装备相关参数加成
 	public EquipAddition GetAddition()
 	{
-		EquipAddition e = GameManager.GetInstance ().GetEquipAddition (GetInfo (), step);
-		return e;
+		return GameManager.GetInstance ().GetEquipAddition (GetInfo (), step);
 	}
 
 	public bool IsWear()
@@ -362,11 +361,11 @@ public class GuideAction
 			}
 
 			if (i < guideMonsterIDs.Length) {
-				MonsterIdLv lv = new MonsterIdLv();
-				lv.id = guideMonsterIDs [i] [1];
-				lv.lv = guideMonsterIDs [i] [2];
-				lv.step = guideMonsterIDs [i] [3];
-				mteamlist.Add (lv);
+				MonsterIdLv monsterlv = new MonsterIdLv();
+				monsterlv.id = guideMonsterIDs [i] [1];
+				monsterlv.lv = guideMonsterIDs [i] [2];
+				monsterlv.step = guideMonsterIDs [i] [3];
+				mteamlist.Add (monsterlv);
 			}
 		}
 		for (int i = 0; i < mteamlist.Count; i++) {
@@ -422,7 +421,7 @@ public class GuideAction
 		wordsSequence = DG.Tweening.DOTween.Sequence ();
 		wordsSequence.PrependInterval (1.0f);
 		AudioManager.GetInstance ().ChangeBGM ("12_dungeon_pvp_bgm_loop");
-		AudioManager.GetInstance ().SetVolume ((float)0.3);
+		AudioManager.GetInstance ().SetVolume (0.3f);
 		wordsSequence.AppendCallback (() => 
 			{
 				GuideBattlePanel.GetInstance().wordsText.text = "在遥远的西方大陆上,有着一个充满魔法、神秘而富裕的王国-亚特兰蒂斯。一直以来,王国都受到来自魔界怪物的骚扰,不过由于各大猎人公会的存在,怪物们始终无法入侵王国。";
@@ -477,7 +476,7 @@ public class GuideAction
 		if (guideindex == 2) {
 			return;
 		}
-		AudioManager.GetInstance ().SetVolume ((float)1);
+		AudioManager.GetInstance ().SetVolume (1);
 		guideindex = 2;
 		GuideBattlePanel.GetInstance ().closebtn.visible = true;
 		if (wordsSequence != null) {
@@ -569,8 +568,7 @@ public class GuideAction
 		mySequence.AppendInterval (5f + 0.5f);
 
 		mySequence.AppendCallback (() => {
-			float newx = initx ;
-			DG.Tweening.ShortcutExtensions.DOLocalMoveX(MainCamera.transform, newx, 1f).SetEase (DG.Tweening.Ease.OutBack);
+			DG.Tweening.ShortcutExtensions.DOLocalMoveX(MainCamera.transform, initx, 1f).SetEase (DG.Tweening.Ease.OutBack);
 		});
 
 		Vector3 pos_monster = monsterposlist [guidemonsters [0].posindex - 1];
@@ -650,7 +648,7 @@ public class GuideAction
 			guidemonsters [i].Dispose ();
 		}
 		BattleManager.GetInstance ().StartGuideBattle ();
-		GuideBattlePanel.GetInstance ().visclosebtn ();
+		GuideBattlePanel.GetInstance ().HideCloseBtn ();
 		_instance = null;
 	}
 

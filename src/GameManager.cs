@@ -234,12 +234,12 @@ public class GameManager : MonoBehaviour
 
 
 		//start
-		if (savedata.account.guide[0]==0) {
+		if (savedata.account.guide[0]==(int)GuideType.Story) {
 			GuideAction.GetInstance ().StartGuide ();
 			return true;
 		}
 		// 名字引导
-		else if(savedata.account.guide[0]==1) {
+		else if(savedata.account.guide[0]==(int)GuideType.Name) {
             //Start界面第一次出来
             if (MainMenu.GetInstance().transform==null) {
 			    MainMenu.GetInstance().Show(true);
@@ -250,7 +250,7 @@ public class GameManager : MonoBehaviour
 			return true;
 		}
 		//战斗引导
-		else if(savedata.account.guide[0]==2) {
+		else if(savedata.account.guide[0]==(int)GuideType.Battle) {
             if (MainMenu.GetInstance().transform==null) {
 			    MainMenu.GetInstance().Show(true);
 			    MainMenu.GetInstance().gcom.GetChild("mask").scale=Vector2.one*12;
@@ -261,7 +261,7 @@ public class GameManager : MonoBehaviour
 			return true;
 		}
 		//召唤引导
-		else if(savedata.account.guide[0]==3) {
+		else if(savedata.account.guide[0]==(int)GuideType.Summon) {
 			// Stage 3 first removes hero 2 so the summon tutorial can grant it again.
 			savedata.DeleteHeroByID(2);
             if (MainMenu.GetInstance().transform==null) {
@@ -273,7 +273,7 @@ public class GameManager : MonoBehaviour
 			return true;
 		}
 		//强化引导
-		else if(savedata.account.guide[0]==4) {
+		else if(savedata.account.guide[0]==(int)GuideType.Train) {
             if (MainMenu.GetInstance().transform==null) {
 			    MainMenu.GetInstance().Show(true);
             }
@@ -282,7 +282,7 @@ public class GameManager : MonoBehaviour
             }
 			return true;
 		}
-		else if(savedata.account.guide[0]==5) {
+		else if(savedata.account.guide[0]==(int)GuideType.UnlockDic) {
             if (MainMenu.GetInstance().transform==null) {
 			    MainMenu.GetInstance().Show(true);
             }
@@ -290,7 +290,7 @@ public class GameManager : MonoBehaviour
 			UnlockPanel.GetInstance().Unlock(UnlockType.Dic,UnlockDic);
 			return true;
 		}
-		else if(savedata.account.guide[0]==6) {
+		else if(savedata.account.guide[0]==(int)GuideType.UnlockShop) {
             if (MainMenu.GetInstance().transform==null) {
 			    MainMenu.GetInstance().Show(true);
             }
@@ -492,8 +492,8 @@ public class GameManager : MonoBehaviour
 				List<HeroSave> caulist=new List<HeroSave>();
 				// Candidates are narrowed to the lowest level together with the highest quality.
 				// If no single hero has both, caulist2 is empty and nothing is shown.
-				Quality minquality=Quality.B;
-				int minhero=-1;
+				Quality maxquality=Quality.B;
+				int minlv=-1;
 				for (int i = 0; i < herolist.Count; i++)
 				{
 					if (GetInstance().savedata.IsOnBattle(herolist[i].id)>0
@@ -501,17 +501,17 @@ public class GameManager : MonoBehaviour
 					    &&(!GetInstance().savedata.IsOnTrain(herolist[i].id))
 					    &&herolist[i].lv<maxmonster.lv/2)
 					{
-						if (herolist[i].GetInfo().quality>minquality)
+						if (herolist[i].GetInfo().quality>maxquality)
 						{
-							minquality=herolist[i].GetInfo().quality;
+							maxquality=herolist[i].GetInfo().quality;
 						}
-						if (minhero==-1)
+						if (minlv==-1)
 						{
-							minhero=herolist[i].lv;
+							minlv=herolist[i].lv;
 						}
-						if (herolist[i].lv<minhero)
+						if (herolist[i].lv<minlv)
 						{
-							minhero=herolist[i].lv;
+							minlv=herolist[i].lv;
 						}
 						caulist.Add(herolist[i]);
 					}
@@ -520,7 +520,7 @@ public class GameManager : MonoBehaviour
 				List<HeroSave> caulist2=new List<HeroSave>();
 				for (int i = 0; i <caulist.Count; i++)
 				{
-					if (caulist[i].lv==minhero&&caulist[i].GetInfo().quality==minquality)
+					if (caulist[i].lv==minlv&&caulist[i].GetInfo().quality==maxquality)
 					{
 						caulist2.Add(caulist[i]);
 					}
@@ -764,7 +764,7 @@ public class GameManager : MonoBehaviour
 				}
 			}
 		}
-		return Mathf.FloorToInt((float)currentstorycount/(float)storymaxcount*100);
+		return Mathf.FloorToInt((float)currentstorycount/storymaxcount*100);
 	}
 
 	/// <summary>
@@ -1127,8 +1127,7 @@ public class GameManager : MonoBehaviour
 		List<List<RewardProcess>> ProcessList=new List<List<RewardProcess>>();
 		for (int i = 0; i < rewardlist.Count; i++)
 		{
-			List<RewardProcess> temp=ToGetReward(rewardlist[i],GetProcess);
-			ProcessList.Add(temp);
+			ProcessList.Add(ToGetReward(rewardlist[i],GetProcess));
 		}
 		return ProcessList;
 	}

@@ -89,7 +89,7 @@ public class HeroComparerTeam : IComparer<HeroSave>
 		public int Compare(HeroSave a, HeroSave b)
 		{
 				// Without this check, comparing an element with itself would fall through to -1.
-				if ((object)a == (object)b)
+				if (a == b)
 				{
 						return 0;
 				}
@@ -466,7 +466,7 @@ public class Hero : Role
 
 									// Only heroes of quality 2 or above play one of three random
 									// voice lines.
-									if ((int)info.quality >= 2)
+									if (info.quality >= Quality.A)
 									{
 									
 										List<string> epsound = new List<string>();

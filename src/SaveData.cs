@@ -94,7 +94,7 @@ public class SaveData
         {
             MinusRankStar();
         }
-        IsAIBattling(false);
+        SetAIBattling(false);
 
         // The starting resources are granted only after the load. AddPower, AddHeroSaveById and
         // SetAction each read or write the account through the connection that has just been
@@ -141,14 +141,14 @@ public class SaveData
                 account.powerRecoverTime = (DateTime.Parse(timestr));
             }
 
-            string timestr1 = query.GetString("PowerRecoverBeginTime");
-            if (timestr1 == "0")
+            string begintimestr = query.GetString("PowerRecoverBeginTime");
+            if (begintimestr == "0")
             {
                 account.powerRecoverBeginTime = (DateTime.MinValue);
             }
             else
             {
-                account.powerRecoverBeginTime = (DateTime.Parse(timestr1));
+                account.powerRecoverBeginTime = (DateTime.Parse(begintimestr));
             }
             account.logindate = query.GetString("LoginDate");
             account.nickname = query.GetString("NickName");
@@ -612,9 +612,9 @@ public class SaveData
         db.Close();
     }
 
-    public void IsAIBattling(bool flag)
+    public void SetAIBattling(bool battling)
     {
-        if (flag)
+        if (battling)
         {
             account.isAIBattling = 1;
         }
@@ -833,8 +833,8 @@ public class SaveData
         // If either recovery timestamp lies in the future, both are reset to the current time
         // before the purchased power is added.
         TimeSpan span = DateTime.Now - account.powerRecoverTime;
-        TimeSpan span1 = DateTime.Now - account.powerRecoverBeginTime;
-        if (span.TotalMinutes < 0 || span1.TotalMinutes < 0)
+        TimeSpan beginspan = DateTime.Now - account.powerRecoverBeginTime;
+        if (span.TotalMinutes < 0 || beginspan.TotalMinutes < 0)
         {
             Debug.Log("购买体力时，修复时间" + DateTime.Now);
             account.powerRecoverTime = (DateTime.Now);
@@ -2027,7 +2027,7 @@ public class SaveData
             {
                 // Whole items are crafted from the pieces, and the remainder is kept. For example,
                 // 23 pieces with 10 needed per item give 2 items and leave 3 pieces.
-                num = (int)(save.count / info.needpiece);
+                num = save.count / info.needpiece;
                 save.count = save.count - num * info.needpiece;
                 db.Open(saveData);
                 SQLiteQuery query = new SQLiteQuery(db, "UPDATE EquipPiece Set Count=(?) WHERE ID=" + save.id);
