@@ -44,12 +44,12 @@ public class GuideArena : GPanelBase
             GObject continueBtn = c.GetChildAt(i).asCom.GetChild("ContinueBtn");
             c.GetChildAt(i).asCom.MakeFullScreen();
             continueBtn.onClick.Add(ContinueButton);
-            List<TVBtnG> ld = new List<TVBtnG>();
-            ld.Add(UIManager.GetInstance().AddTvBtnG(continueBtn));
+            List<TVBtnG> list = new List<TVBtnG>();
+            list.Add(UIManager.GetInstance().AddTvBtnG(continueBtn));
                 // The continue button is also registered as the back button, so back input
                 // advances the dialogue instead of leaving it.
                 controls[i].backBtn = UIManager.GetInstance().AddTvBtnG(continueBtn);
-            controls[i].refreshButtonsTable(ld, 1, 1, 1, 0, 0);
+            controls[i].refreshButtonsTable(list, 1, 1, 1, 0, 0);
                 
 
         }

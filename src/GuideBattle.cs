@@ -82,7 +82,7 @@ public partial class BattleManager
         ClearField();
         GuideBattlePanel.GetInstance().Show(false);
         SaveData save = GameManager.GetInstance().savedata;
-        save.SetGuide(1, save.account.guide[1], save.account.guide[2], save.account.guide[3]);
+        save.SetGuide((int)GuideType.Name, save.account.guide[1], save.account.guide[2], save.account.guide[3]);
         MainMenu.GetInstance().backtype = BackMainType.GUIDE;
         LoadingPanel.GetInstance().UnloadScene(() => MainMenu.GetInstance().Show(true));
     }

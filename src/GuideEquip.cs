@@ -51,9 +51,9 @@ public class GuideEquip : GPanelBase
             GObject continueBtn = c.GetChildAt(i).asCom.GetChild("ContinueBtn");
                 c.GetChildAt(i).asCom.MakeFullScreen();
             continueBtn.onClick.Add(ContinueButton);
-            List<TVBtnG> ld = new List<TVBtnG>();
-            ld.Add(UIManager.GetInstance().AddTvBtnG(continueBtn));
-            controls[i].refreshButtonsTable(ld, 1, 1, 1, 0, 0);
+            List<TVBtnG> list = new List<TVBtnG>();
+            list.Add(UIManager.GetInstance().AddTvBtnG(continueBtn));
+            controls[i].refreshButtonsTable(list, 1, 1, 1, 0, 0);
 
         }
 

@@ -38,14 +38,14 @@ public class GuideStage : GPanelBase
         for (int i = 0; i < GetControllerPageCount("c1"); i++)
         {
             controls.Add(c.displayObject.gameObject.AddComponent<ControlUITVG>());
-            GObject BackBtn = c.GetChildAt(i).asCom.GetChild("ContinueBtn");
+            GObject continueBtn = c.GetChildAt(i).asCom.GetChild("ContinueBtn");
             c.GetChildAt(i).asCom.MakeFullScreen();
-            BackBtn.onClick.Add(() =>
+            continueBtn.onClick.Add(() =>
             {
                 ContinueButton();
             });
             List<TVBtnG> tlist = new List<TVBtnG>();
-            tlist.Add(UIManager.GetInstance().AddTvBtnG(BackBtn));
+            tlist.Add(UIManager.GetInstance().AddTvBtnG(continueBtn));
             controls[i].refreshButtonsTable(tlist, 1);
         }
         typer = gcom.displayObject.gameObject.AddComponent<Typer>();

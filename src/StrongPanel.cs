@@ -45,13 +45,13 @@ public class StrongPanel : GPanelBase
         ControlUITVG control = c.displayObject.gameObject.AddComponent<ControlUITVG>();
         GObject okBtn = gcom.GetChild("button");
         okBtn.onClick.Add(Ok);
-        GObject button0 = gcom.GetChild("CloseBtn");
-        button0.onClick.Add(CloseAct);
-        control.backBtn = UIManager.GetInstance().AddTvBtnG(button0);
+        GObject closeBtn = gcom.GetChild("CloseBtn");
+        closeBtn.onClick.Add(CloseAct);
+        control.backBtn = UIManager.GetInstance().AddTvBtnG(closeBtn);
 
-        List<TVBtnG> buttonlist1 = new List<TVBtnG>();
-        buttonlist1.Add(UIManager.GetInstance().AddTvBtnG(okBtn));
-        control.refreshButtonsTable(buttonlist1, buttonlist1.Count, 1,0, 0, 0);
+        List<TVBtnG> buttonlist = new List<TVBtnG>();
+        buttonlist.Add(UIManager.GetInstance().AddTvBtnG(okBtn));
+        control.refreshButtonsTable(buttonlist, buttonlist.Count, 1,0, 0, 0);
 
     }
 
@@ -85,13 +85,13 @@ public class StrongPanel : GPanelBase
         this.toLevel = toLevel;
         herosave = GameManager.GetInstance().savedata.GetHeroSave(heroInfo.id);
         Attribute attribute = GameManager.GetInstance().GetHeroAttribute(herosave);
-        Attribute attribute2 = GameManager.GetInstance().GetHeroAttribute(herosave.id, toLevel, herosave.step);
+        Attribute newAttribute = GameManager.GetInstance().GetHeroAttribute(herosave.id, toLevel, herosave.step);
 
         LvNowText.text = toLevel + "级";
-        lifeTextNow.text = attribute2.maxhp.ToString();
-        attTextNow.text = attribute2.att.ToString();
-        defTextNow.text = attribute2.def.ToString();
-        moveTextNow.text = attribute2.speed.ToString();
+        lifeTextNow.text = newAttribute.maxhp.ToString();
+        attTextNow.text = newAttribute.att.ToString();
+        defTextNow.text = newAttribute.def.ToString();
+        moveTextNow.text = newAttribute.speed.ToString();
         // Each value field takes the widest of the four after text is set, so the after-stats line
         // up; Sort is ascending, so index 3 is the maximum.
         List<float> templist = new List<float>();

@@ -94,41 +94,41 @@ public class TestPanel : GPanelBase
         buttonlist.Add(UIManager.GetInstance().AddTvBtnG(c.GetChild("OneComplete")));
         buttonlist.Add(UIManager.GetInstance().AddTvBtnG(c.GetChild("OneComplete")));
 
-        TVBtnG tg10 = UIManager.GetInstance().AddTvBtnG(c.GetChild("PushHeroRandom"));
+        TVBtnG pushHeroRandomBtn = UIManager.GetInstance().AddTvBtnG(c.GetChild("PushHeroRandom"));
         c.GetChild("PushHeroRandom").onClick.Add(PushHeroRandom);
-        buttonlist.Add(tg10);
+        buttonlist.Add(pushHeroRandomBtn);
 
-        TVBtnG tg11 = UIManager.GetInstance().AddTvBtnG(c.GetChild("ClearLevelTimes"));
+        TVBtnG clearLevelTimesBtn = UIManager.GetInstance().AddTvBtnG(c.GetChild("ClearLevelTimes"));
         c.GetChild("ClearLevelTimes").onClick.Add(ClearLevelTimes);
-        buttonlist.Add(tg11);
-        buttonlist.Add(tg11);
-        buttonlist.Add(tg11);
+        buttonlist.Add(clearLevelTimesBtn);
+        buttonlist.Add(clearLevelTimesBtn);
+        buttonlist.Add(clearLevelTimesBtn);
 
-        TVBtnG tg12 = UIManager.GetInstance().AddTvBtnG(c.GetChild("PushHeroBest"));
+        TVBtnG pushHeroBestBtn = UIManager.GetInstance().AddTvBtnG(c.GetChild("PushHeroBest"));
         c.GetChild("PushHeroBest").onClick.Add(PushHeroBest);
 
-        TVBtnG tg13 = UIManager.GetInstance().AddTvBtnG(c.GetChild("GetAllEquip"));
+        TVBtnG getAllEquipBtn = UIManager.GetInstance().AddTvBtnG(c.GetChild("GetAllEquip"));
         c.GetChild("GetAllEquip").onClick.Add(GetAllEquip);
 
-        TVBtnG tg15 = UIManager.GetInstance().AddTvBtnG(c.GetChild("AllLevelUp"));
+        TVBtnG allLevelUpBtn = UIManager.GetInstance().AddTvBtnG(c.GetChild("AllLevelUp"));
         c.GetChild("AllLevelUp").onClick.Add(AllLevelUp);
 
-        buttonlist.Add(tg12);
-        buttonlist.Add(tg12);
-        buttonlist.Add(tg13);
+        buttonlist.Add(pushHeroBestBtn);
+        buttonlist.Add(pushHeroBestBtn);
+        buttonlist.Add(getAllEquipBtn);
 
-        buttonlist.Add(tg15);
-        buttonlist.Add(tg15);
-        buttonlist.Add(tg15);
+        buttonlist.Add(allLevelUpBtn);
+        buttonlist.Add(allLevelUpBtn);
+        buttonlist.Add(allLevelUpBtn);
 
-        TVBtnG tg16_1 = UIManager.GetInstance().AddTvBtnG(c.GetChild("AllLevelDown"));
+        TVBtnG allLevelDownBtn = UIManager.GetInstance().AddTvBtnG(c.GetChild("AllLevelDown"));
         c.GetChild("AllLevelDown").onClick.Add(AllLevelDown);
-        buttonlist.Add(tg16_1);
-        buttonlist.Add(tg16_1);
-        buttonlist.Add(tg16_1);
-        buttonlist.Add(tg16_1);
-        buttonlist.Add(tg16_1);
-        buttonlist.Add(tg16_1);
+        buttonlist.Add(allLevelDownBtn);
+        buttonlist.Add(allLevelDownBtn);
+        buttonlist.Add(allLevelDownBtn);
+        buttonlist.Add(allLevelDownBtn);
+        buttonlist.Add(allLevelDownBtn);
+        buttonlist.Add(allLevelDownBtn);
         // The table is six columns by six rows, so buttonlist must hold 36 entries to fill it.
         control.refreshButtonsTable(buttonlist, buttonlist.Count, 6, 6, 1, 0);
     }
@@ -200,11 +200,11 @@ public class TestPanel : GPanelBase
             return;
         }
 
-        foreach (ChapterInfo x in GameManager.GetInstance().localdata.GetMapSceneInfo(PlayerPrefs.GetInt("test_mapID", 1)).ChapterList)
+        foreach (ChapterInfo chapter in GameManager.GetInstance().localdata.GetMapSceneInfo(PlayerPrefs.GetInt("test_mapID", 1)).ChapterList)
         {
-            foreach (LevelInfo x2 in x.LevelList)
+            foreach (LevelInfo level in chapter.LevelList)
             {
-                GameManager.GetInstance().savedata.UpdateLevelSave(x2.id, 3);
+                GameManager.GetInstance().savedata.UpdateLevelSave(level.id, 3);
             }
         }
         NoticePanel.GetInstance().Refresh("第" + PlayerPrefs.GetInt("test_mapID", 1) + "章节已全部3星通关！", false);

@@ -21,7 +21,7 @@ public class TopPanel : GPanelBase
     /// <summary>
     /// 我的排行榜
     /// </summary>
-    private List<topinfoUI> toplist02 = new List<topinfoUI>();
+    private List<topinfoUI> mytoplist = new List<topinfoUI>();
 
     private List<AiInfo> ranklist = new List<AiInfo>();
 
@@ -48,12 +48,12 @@ public class TopPanel : GPanelBase
         // The row wrappers are rebuilt on every build because the grid children belong to a
         // freshly created component.
         toplist.Clear();
-        toplist02.Clear();
+        mytoplist.Clear();
 
-        GList List01 = gcom.GetChild("TopRank").asCom.GetChild("grid").asList;
-        if (List01 != null)
+        GList topGrid = gcom.GetChild("TopRank").asCom.GetChild("grid").asList;
+        if (topGrid != null)
         {
-            foreach (GObject temp in List01.GetChildren())
+            foreach (GObject temp in topGrid.GetChildren())
             {
                 topinfoUI tempui = new topinfoUI();
                 tempui.Init(temp.asCom);
@@ -61,14 +61,14 @@ public class TopPanel : GPanelBase
             }
         }
 
-        var List02 = gcom.GetChild("MyRank").asCom.GetChild("grid").asList;
-        if (List02 != null)
+        var myGrid = gcom.GetChild("MyRank").asCom.GetChild("grid").asList;
+        if (myGrid != null)
         {
-            foreach (GObject temp in List02.GetChildren())
+            foreach (GObject temp in myGrid.GetChildren())
             {
                 topinfoUI tempui = new topinfoUI();
                 tempui.Init(temp as GComponent);
-                toplist02.Add(tempui);
+                mytoplist.Add(tempui);
             }
         }
     }
@@ -84,8 +84,8 @@ public class TopPanel : GPanelBase
         // The pvp scene prefab is wrapped with GoWrapper so a plain GameObject can be rendered
         // inside the FairyGUI graph "back".
         GameObject obj = UnityEngine.Object.Instantiate(Resources.Load("hylm/scene/pvp")) as GameObject;
-        GoWrapper skeinfo = new GoWrapper(obj);
-        gcom.GetChild("back").asGraph.SetNativeObject(skeinfo);
+        GoWrapper wrapper = new GoWrapper(obj);
+        gcom.GetChild("back").asGraph.SetNativeObject(wrapper);
     }
 
     public override void Show(bool b)
@@ -158,7 +158,7 @@ public class TopPanel : GPanelBase
             }
         }
 
-        if (toplist02.Count > 0)
+        if (mytoplist.Count > 0)
         {
             //向前去9个
             List<AiInfo> tempranklist = new List<AiInfo>();
@@ -197,10 +197,10 @@ public class TopPanel : GPanelBase
                     break;
                 }
             }
-            // toplist02 must not hold more rows than tempranklist, which has at most 10.
-            for (int i = 0; i < toplist02.Count; i++)
+            // mytoplist must not hold more rows than tempranklist, which has at most 10.
+            for (int i = 0; i < mytoplist.Count; i++)
             {
-                toplist02[i].Refresh(tempranklist[i].id, tempranklist[i].name, tempranklist[i].rank, tempranklist[i].id == mylistid);
+                mytoplist[i].Refresh(tempranklist[i].id, tempranklist[i].name, tempranklist[i].rank, tempranklist[i].id == mylistid);
             }
         }
     }
