@@ -132,19 +132,19 @@ public class SendHeroPanel : GPanelBase
         randhero = herolist[UnityEngine.Random.Range(0, herolist.Count)];
         GGraph heroobj = gcom.GetChild("hero").asGraph;
         GameObject temobj = Instantiate(Resources.Load("hylm/hero0" + randhero.id)) as GameObject;
-        SkeletonAnimation damageanim = temobj.transform.FindChild("skeleton").GetComponent<SkeletonAnimation>();
+        SkeletonAnimation heroanim = temobj.transform.FindChild("skeleton").GetComponent<SkeletonAnimation>();
         // The loaded spine object is scaled by 100 to fit the FairyGUI graph it is placed in.
-        damageanim.transform.localScale = new Vector3(100, 100, 100);
-        damageanim.state.SetAnimation(0, "idle", true);
-        GoWrapper damagewarp = new GoWrapper(damageanim.gameObject);
-        heroobj.SetNativeObject(damagewarp);
+        heroanim.transform.localScale = new Vector3(100, 100, 100);
+        heroanim.state.SetAnimation(0, "idle", true);
+        GoWrapper herowarp = new GoWrapper(heroanim.gameObject);
+        heroobj.SetNativeObject(herowarp);
         // Only the "skeleton" child stays in use, wrapped by the GoWrapper; the loaded prefab root
         // is destroyed after the wrapper holds the child.
         Destroy(temobj);
-        DicInfo index = GameManager.GetInstance().localdata.GetDicInfoByHeroID(randhero.id);
+        DicInfo dicinfo = GameManager.GetInstance().localdata.GetDicInfoByHeroID(randhero.id);
         gcom.text = randhero.name;
-        gcom.GetChild("des").text = index.damageType;
-        gcom.GetChild("attackType").text = index.attackType;
+        gcom.GetChild("des").text = dicinfo.damageType;
+        gcom.GetChild("attackType").text = dicinfo.attackType;
         HeroInfo herodata = GameManager.GetInstance().localdata.GetHeroInfo(randhero.id);
         // Reads the first three skills of the hero, so herodata.skilllist must hold at least three
         // entries.
@@ -342,20 +342,20 @@ public class SendPanel : GPanelBase
         for (int i = 0; i < child_count; i++)
         {
 
-            GObject fly = gcom.GetChildAt(i);
-            if (fly.group == group)
+            GObject slot = gcom.GetChildAt(i);
+            if (slot.group == group)
             {
                 if (k < herolist.Count)
                 {
-                    GGraph damageobj = fly.asCom.GetChild("hero").asGraph;
+                    GGraph heroobj = slot.asCom.GetChild("hero").asGraph;
                     GameObject temobj = Instantiate(Resources.Load("hylm/hero0" + herolist[k].id)) as GameObject;
-                    SkeletonAnimation damageanim = temobj.transform.FindChild("skeleton").GetComponent<SkeletonAnimation>();
-                    damageanim.transform.localScale = new Vector3(100, 100, 100);
-                    damageanim.state.SetAnimation(0, "idle", true);
-                    GoWrapper damagewarp = new GoWrapper(damageanim.gameObject);
-                    damageobj.SetNativeObject(damagewarp);
+                    SkeletonAnimation heroanim = temobj.transform.FindChild("skeleton").GetComponent<SkeletonAnimation>();
+                    heroanim.transform.localScale = new Vector3(100, 100, 100);
+                    heroanim.state.SetAnimation(0, "idle", true);
+                    GoWrapper herowarp = new GoWrapper(heroanim.gameObject);
+                    heroobj.SetNativeObject(herowarp);
                     Destroy(temobj);
-                    fly.text = herolist[k].name;
+                    slot.text = herolist[k].name;
                 }
                 k++;
             }

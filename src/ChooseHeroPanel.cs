@@ -88,11 +88,11 @@ public class ChooseHeroPanel : GPanelBase
 	}
 
 	/// <summary>The focused hero: brings it into view and tells what picking it gives.</summary>
-	public void ChooseHero(int btnIndex, bool b, int heroid)
+	public void ChooseHero(int btnIndex, bool anim, int heroid)
 	{
 		if (gcom == null)
 			return;
-		list.ScrollToView(btnIndex - 1, b);
+		list.ScrollToView(btnIndex - 1, anim);
 		GameManager gm = GameManager.GetInstance();
 		HeroSave save = gm.savedata.GetHeroSave(heroid);
 		string name = gm.localdata.GetHeroInfo(heroid).name;

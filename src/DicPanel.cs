@@ -111,9 +111,9 @@ public class DicPanel : GPanelBase
 		});
 
 		for (int i = 0; i < temp.Count; i++) {
-			GObject temp1 = UIPackage.CreateObject("Lib", "heroCard");
-			UIManager.GetInstance().AddBtnChooseFx(temp1,"dicchoose01");
-			GObject obj = itemlistObj.AddChild(temp1);
+			GObject card = UIPackage.CreateObject("Lib", "heroCard");
+			UIManager.GetInstance().AddBtnChooseFx(card,"dicchoose01");
+			GObject obj = itemlistObj.AddChild(card);
 			DicHeroBtn dicherobtn = new DicHeroBtn();
 			// Index is 1-based; chooseItem takes one off to get the list position.
 			dicherobtn.Index = i+1;
@@ -276,26 +276,26 @@ public class DicHeroBtn:GPanelBase
 		if(herosave != null)
 		{
 
-			float temp1, temp2;
+			float listTop, listBottom;
 
 			Vector2 a = itemlist.LocalToRoot(Vector2.zero, GRoot.inst);
-			temp1 = a.y;
+			listTop = a.y;
 			Vector2 b = itemlist.LocalToRoot(new Vector2(0, itemlist.height), GRoot.inst);
-			temp2 = b.y;
+			listBottom = b.y;
 
 
 			Vector2 d = gcom.LocalToRoot (Vector2.zero, GRoot.inst);
 			if (d.y - lasty < 0)
 			{
 				Vector2 e =  gcom.LocalToRoot (new Vector2 (0, gcom.height * 1 / 3), GRoot.inst);
-				if ( e.y < temp1 )
+				if ( e.y < listTop )
 				{
 					gcom.GetChild("Icon").visible = false;
 				}
 				else
 				{
 					Vector2 f = gcom.LocalToRoot (new Vector2 (0, gcom.height * 2 / 4), GRoot.inst);
-					if ( f.y > temp2)
+					if ( f.y > listBottom)
 					{
 						gcom.GetChild("Icon").visible = false;
 					}
@@ -311,14 +311,14 @@ public class DicHeroBtn:GPanelBase
 				if (g.y - lasty > 0)
 				{
 					Vector2 h = gcom.LocalToRoot (new Vector2 (0, gcom.height * 2 / 4), GRoot.inst);
-					if ( h.y < temp1 )
+					if ( h.y < listTop )
 					{
 						gcom.GetChild("Icon").visible = false;
 					}
 					else
 					{
 						Vector2 i = gcom.LocalToRoot (new Vector2 (0, gcom.height * 3 / 4), GRoot.inst);
-						if ( i.y > temp2)
+						if ( i.y > listBottom)
 						{
 							gcom.GetChild("Icon").visible = false;
 						}

@@ -91,23 +91,23 @@ public class HeroPanel : GPanelBase{
         {
             HeroInfo hero_a = a.GetInfo();
             HeroInfo hero_b = b.GetInfo();
-            int oa = GameManager.GetInstance().savedata.IsOnBattle(a.id);
-            int ob = GameManager.GetInstance().savedata.IsOnBattle(b.id);
+            int slotA = GameManager.GetInstance().savedata.IsOnBattle(a.id);
+            int slotB = GameManager.GetInstance().savedata.IsOnBattle(b.id);
             // A benched hero placed against a fielded one goes after it.
-            if (oa==0)
+            if (slotA==0)
             {
-                if (ob > 0)
+                if (slotB > 0)
                 {
                     return 1;
                 }
             }
-            if (oa > 0 && ob > 0)
+            if (slotA > 0 && slotB > 0)
             {
-                if (oa > ob)
+                if (slotA > slotB)
                 {
                     return 1;
                 }
-                else if (oa < ob)
+                else if (slotA < slotB)
                 {
                     return -1;
                 }
@@ -116,7 +116,7 @@ public class HeroPanel : GPanelBase{
                     return 0;
                 }
             }
-            else if (oa == 0 && ob == 0)
+            else if (slotA == 0 && slotB == 0)
             {
 
                 if ((int)hero_a.quality < (int)hero_b.quality)
@@ -312,9 +312,9 @@ public class HeroPanel : GPanelBase{
         if (gcom == null || transform==null)
         {
             UIPackage.AddPackage("ui/hero");
-            GComponent d = UIPackage.CreateObject("hero", "HeroPanel").asCom;
-            GRoot.inst.AddChild(d);
-            Init(d);
+            GComponent c = UIPackage.CreateObject("hero", "HeroPanel").asCom;
+            GRoot.inst.AddChild(c);
+            Init(c);
             gcom.fairyBatching = true;
             gcom.MakeFullScreen();
         }
@@ -357,7 +357,7 @@ public class HeroPanel : GPanelBase{
         // returns.
         if(heroiconlist.Count>0)
         {
-            bool b = false;
+            bool found = false;
             for (int i = 0; i < heroiconlist.Count; i++)
             {
                 if (heroiconlist[i].gcom.visible)
@@ -372,15 +372,15 @@ public class HeroPanel : GPanelBase{
                             {
                                 // Equipment positions are 1-based, while the hero's slot list is
                                 // 0-based.
-                                var equipsave = GameManager.GetInstance().savedata.GetEquipSaveListByPos(j + 1);
-                                foreach (EquipSave es in equipsave)
+                                var posEquips = GameManager.GetInstance().savedata.GetEquipSaveListByPos(j + 1);
+                                foreach (EquipSave es in posEquips)
                                 {
                                     if (es.host == 0 && GuideEquip.GetInstance().guideOver)
                                     {
                                         
                                         heroiconlist[i].SetControllerState("redpoint", 1);
                                         MainMenu.GetInstance().herobtn.asCom.GetController("redpoint").selectedIndex = 1;
-                                        b = true;
+                                        found = true;
                                         break;
                                     }
                                 }
@@ -389,7 +389,7 @@ public class HeroPanel : GPanelBase{
                     }
                 }
             }
-            return b;
+            return found;
         }
         else
         {
@@ -403,8 +403,8 @@ public class HeroPanel : GPanelBase{
                     {
                         if (equipSaveList[j] == null)
                         {
-                            var equipsave = GameManager.GetInstance().savedata.GetEquipSaveListByPos(j + 1);
-                            foreach (EquipSave es in equipsave)
+                            var posEquips = GameManager.GetInstance().savedata.GetEquipSaveListByPos(j + 1);
+                            foreach (EquipSave es in posEquips)
                             {
                                 if (es.host == 0 && GuideEquip.GetInstance().guideOver)
                                 {
@@ -430,17 +430,17 @@ public class HeroPanel : GPanelBase{
         if (after.maxhp - befor.maxhp != 0)
         {
             types.Add("生命");
-            nums.Add((float)(after.maxhp - befor.maxhp));
+            nums.Add(after.maxhp - befor.maxhp);
         }
         if (after.att - befor.att != 0)
         {
             types.Add("攻击");
-            nums.Add((float)(after.att - befor.att));
+            nums.Add(after.att - befor.att);
         }
         if (after.def - befor.def != 0)
         {
             types.Add("防御");
-            nums.Add((float)(after.def - befor.def));
+            nums.Add(after.def - befor.def);
         }
         if (after.speed - befor.speed != 0f)
         {
@@ -647,17 +647,17 @@ public class HeroPanelDetail : HeroDetail
             return;
         herosave = _herosave;
         Refresh(herosave.id, herosave.lv);
-        List<EquipSave> faie = GameManager.GetInstance().savedata.GetEquipSaveListByHero(herosave.id);
+        List<EquipSave> wornEquips = GameManager.GetInstance().savedata.GetEquipSaveListByHero(herosave.id);
         // One entry per slot. Each holds the id of the free item already counted for that slot, so
         // one spare item lights the red point on at most one empty slot. Zero marks an unused
         // entry.
         List<int> localhaveEquipID = new List<int>() { 0, 0, 0, 0 };
         for (int i = 0; i < equipitems.Count; i++)
         {
-            // faie is indexed by slot, so it must have at least as many entries as equipitems
+            // wornEquips is indexed by slot, so it must have at least as many entries as equipitems
             // (four), with null for an empty slot.
-            equipitems[i].Refresh(faie[i], true);
-            if(faie[i]==null)
+            equipitems[i].Refresh(wornEquips[i], true);
+            if(wornEquips[i]==null)
             {
                 // Child "n0" is hidden for an empty slot and shown for a filled one.
                 equipitems[i].gcom.GetChild("n0").alpha = 0;
@@ -670,17 +670,17 @@ public class HeroPanelDetail : HeroDetail
             equipitems[i].SetControllerState("redpoint", 0);
             if (GameManager.GetInstance().savedata.IsOnBattle(herosave.id) > 0)
             {
-                if (faie[i] == null)
+                if (wornEquips[i] == null)
                 {
-                    var equipsave = GameManager.GetInstance().savedata.GetEquipSaveListByPos(i + 1);
-                    foreach (EquipSave es in equipsave)
+                    var posEquips = GameManager.GetInstance().savedata.GetEquipSaveListByPos(i + 1);
+                    foreach (EquipSave es in posEquips)
                     {
                         if (es.host == 0)
                         {
                             bool isprocced = false;
-                            foreach (int a in localhaveEquipID)
+                            foreach (int countedId in localhaveEquipID)
                             {
-                                if (a == es.id)
+                                if (countedId == es.id)
                                 {
                                     isprocced = true;
                                 }
@@ -973,9 +973,9 @@ public class ChooseLevelPanel : GPanelBase
         if (gcom == null || transform == null)
         {
             UIPackage.AddPackage("ui/chooselevel");
-            GComponent d = UIPackage.CreateObject("chooselevel", "ChooseLevelPanel").asCom;
-            GRoot.inst.AddChild(d);
-            Init(d);
+            GComponent c = UIPackage.CreateObject("chooselevel", "ChooseLevelPanel").asCom;
+            GRoot.inst.AddChild(c);
+            Init(c);
             gcom.fairyBatching = true;
             gcom.MakeFullScreen();
         }

@@ -82,10 +82,10 @@ public class LevelDetailPanel : GPanelBase {
         MopUpBtn = details.GetChild("MopUpBtn");
         BattleBtn.onClick.Add(toBattleBtn);
         MopUpBtn.onClick.Add(toMopUpBtn);
-        List<TVBtnG> list1 = new List<TVBtnG>();
-        list1.Add(UIManager.GetInstance().AddTvBtnG(BattleBtn));
-        list1.Add(UIManager.GetInstance().AddTvBtnG(MopUpBtn));
-        foreach (TVBtnG item in list1)
+        List<TVBtnG> btnlist = new List<TVBtnG>();
+        btnlist.Add(UIManager.GetInstance().AddTvBtnG(BattleBtn));
+        btnlist.Add(UIManager.GetInstance().AddTvBtnG(MopUpBtn));
+        foreach (TVBtnG item in btnlist)
         {
             item.tvonchoose = () =>
             {
@@ -94,7 +94,7 @@ public class LevelDetailPanel : GPanelBase {
                 
         }
 
-        detailscontrol.refreshButtonsTable(list1, list1.Count, 2, 0, 0, 0);
+        detailscontrol.refreshButtonsTable(btnlist, btnlist.Count, 2, 0, 0, 0);
 
         RewadBoxs.Clear();
         // Boxes use 1-based indices matching Box1 to Box3 and the index passed to
@@ -278,14 +278,13 @@ public class LevelDetailPanel : GPanelBase {
         itemlistObj.RemoveChildren();
         levelitemlist.Clear();
 
-        List<TVBtnG> list1 = new List<TVBtnG>();
+        List<TVBtnG> btnlist = new List<TVBtnG>();
 
         // The list is rebuilt from scratch on every refresh, so old items and their TV buttons are
         // dropped before new ones are added.
         for (int i = 0; i < chapterinfo.LevelList.Count; i++)
         {
-            GObject package = UIPackage.CreateObject("chooselevel", "LevelItem");
-            GObject obj = itemlistObj.AddChild(package);
+            GObject obj = itemlistObj.AddChild(UIPackage.CreateObject("chooselevel", "LevelItem"));
             LevelItem item = new LevelItem();
             item.Index = i + 1;
             item.Init(obj.asCom);
@@ -302,10 +301,10 @@ public class LevelDetailPanel : GPanelBase {
 
             };
             levelitemlist.Add(item);
-            list1.Add(item.tvbtnG);
+            btnlist.Add(item.tvbtnG);
         }
 
-        control.refreshButtonsTable(list1, list1.Count, 1, 0, 0, 0);
+        control.refreshButtonsTable(btnlist, btnlist.Count, 1, 0, 0, 0);
 
         Refresh();
 
@@ -412,8 +411,7 @@ public class LevelDetailPanel : GPanelBase {
     {
         arrow.asImage.flip = FlipType.None;
         itemlistObj.ScrollToView(pos - 1, anim, true);
-        LevelItem item = levelitemlist[pos - 1];
-        selectItem = item;
+        selectItem = levelitemlist[pos - 1];
         refreshDetails();
     }
 
@@ -445,75 +443,75 @@ public class LevelDetailPanel : GPanelBase {
             // skeleton is reparented into the GoWrapper before the rest of the instance is
             // destroyed.
             UnityEngine.Object.Destroy(m.GetComponent<Monster>());
-            SkeletonAnimation skin = m.transform.FindChild("skeleton").GetComponent<SkeletonAnimation>();
+            SkeletonAnimation skeleton = m.transform.FindChild("skeleton").GetComponent<SkeletonAnimation>();
             if (!monster.boss)
             {
                 // The negative x scale mirrors the model to face the other way; bosses use half
                 // the scale of ordinary monsters.
-                skin.transform.localScale = new Vector3(-100, 100, 100);
-                skin.transform.localPosition += new Vector3(0, 10, 0);
+                skeleton.transform.localScale = new Vector3(-100, 100, 100);
+                skeleton.transform.localPosition += new Vector3(0, 10, 0);
             }
             else
             {
-                skin.transform.localScale = new Vector3(-50, 50, 50);
-                skin.transform.localPosition += new Vector3(0, 0, 0);
+                skeleton.transform.localScale = new Vector3(-50, 50, 50);
+                skeleton.transform.localPosition += new Vector3(0, 0, 0);
             }
-            float num = 0;
-            float num2 = 0;
+            float offsetx = 0;
+            float offsety = 0;
             // Per-monster offsets added to the base shift of 10 on x; monster 27 ends up moved by
             // 40 on x and -20 on y.
             switch (monster.id)
             {
                 case 20:
                     {
-                        num2 = -30;
+                        offsety = -30;
                         break;
                     }
                 case 21:
                     {
-                        num2 = -30;
+                        offsety = -30;
                         break;
                     }
                 case 16:
                     {
-                        num = 10;
+                        offsetx = 10;
                         break;
                     }
                 case 6:
                     {
-                        num2 = -10;
+                        offsety = -10;
                         break;
                     }
                 case 7:
                     {
-                        num2 = -10;
+                        offsety = -10;
                         break;
                     }
                 case 19:
                     {
-                        num2 = -10;
+                        offsety = -10;
                         break;
                     }
                 case 22:
                     {
-                        num = 15;
+                        offsetx = 15;
                         break;
                     }
                 case 27:
                     {
-                        num = 30;
-                        num2 = -20;
+                        offsetx = 30;
+                        offsety = -20;
                         break;
                     }
                 case 28:
                     {
-                        num = 20;
+                        offsetx = 20;
                         break;
                     }
             }
-            skin.transform.localPosition += new Vector3(num + 10, num2 , 0);
-            skin.state.SetAnimation(0, "idle", true);
-            GoWrapper goWrapper = new GoWrapper(skin.gameObject);
+            skeleton.transform.localPosition += new Vector3(offsetx + 10, offsety , 0);
+            skeleton.state.SetAnimation(0, "idle", true);
+            GoWrapper goWrapper = new GoWrapper(skeleton.gameObject);
             iconSprite.SetNativeObject(goWrapper);
             UnityEngine.Object.Destroy(m);
         }
@@ -618,9 +616,9 @@ public class LevelDetailPanel : GPanelBase {
     {
         if (gcom == null || transform == null)
         {
-            GComponent c1 = UIPackage.CreateObject("chooselevel", "LevelDetailPanel").asCom;
-            GRoot.inst.AddChild(c1);
-            Init(c1);
+            GComponent com = UIPackage.CreateObject("chooselevel", "LevelDetailPanel").asCom;
+            GRoot.inst.AddChild(com);
+            Init(com);
 
             gcom.fairyBatching = true;
             gcom.MakeFullScreen();

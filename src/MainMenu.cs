@@ -128,7 +128,7 @@ public class mainHero:GPanelBase
 			return;
 		int gailv = 30;
 		int herono = MainMenu.GetInstance().herolist.Count >= 1 ? MainMenu.GetInstance().herolist.Count : 1;
-		gailv = (int)30 / herono;
+		gailv = 30 / herono;
 
 		List<string> slist = new List<string>();
 
@@ -316,15 +316,15 @@ public class mainHero:GPanelBase
 		return false;
 	}
 
-	public void SetAniamtion(string n, bool r, bool l)
+	public void SetAniamtion(string n, bool restart, bool loop)
 	{
 		if(skeleton.state.GetCurrent(0).animation.name != n)
 		{
-			skeleton.state.SetAnimation(0, n, l);
+			skeleton.state.SetAnimation(0, n, loop);
 		}
-		else if(r)
+		else if(restart)
 		{
-			skeleton.state.SetAnimation(0, n, l);
+			skeleton.state.SetAnimation(0, n, loop);
 		}
 	}
 	
@@ -459,7 +459,7 @@ public class MainMenu : GPanelBase {
 		blist.Add(UIManager.GetInstance().AddTvBtnG(herobtn));
 		blist.Add(UIManager.GetInstance().AddTvBtnG(teambtn));
 		blist.Add(UIManager.GetInstance().AddTvBtnG(battlebtn));
-		control.refreshButtonsTable (blist, blist.Count, (int)blist.Count / 3 , 3, 8, 2);
+		control.refreshButtonsTable (blist, blist.Count, blist.Count / 3 , 3, 8, 2);
 
 		accountui = new AccountUI();
 		accountui.Init(gcom.GetChild("account").asCom);
@@ -789,13 +789,13 @@ public class MainMenu : GPanelBase {
 		}
 	}
 
-	private mainHero InitSkeletonObj(string n, GComponent gcom, bool isleader)
+	private mainHero InitSkeletonObj(string n, GComponent slot, bool isleader)
 	{
 		mainHero hero = new mainHero();
 
-		hero.Init(gcom);
+		hero.Init(slot);
 
-		GGraph head = gcom.GetChild("icon").asGraph;
+		GGraph head = slot.GetChild("icon").asGraph;
 		
 		GameObject go;
 		go = GameObject.Instantiate(Resources.Load("hylm/" + n)) as GameObject;
@@ -812,7 +812,7 @@ public class MainMenu : GPanelBase {
 		
 		gw.supportStencil = true;
 		
-		head.asGraph.SetNativeObject(gw);
+		head.SetNativeObject(gw);
 		
 		GameObject.Destroy(go);
 		

@@ -431,10 +431,10 @@ public struct HeroStageUpInfo
     public int oldstage;
     public int nowstage;
 
-    public HeroStageUpInfo(HeroSave i, int o, int n) {
-        this.save = i;
-        this.oldstage = o;
-        this.nowstage = n;
+    public HeroStageUpInfo(HeroSave save, int oldstage, int nowstage) {
+        this.save = save;
+        this.oldstage = oldstage;
+        this.nowstage = nowstage;
     }
 }
 
@@ -519,10 +519,10 @@ public class TrainHeroPanel : GPanelBase
     /// </summary>
     public override void Close()
     {
-        List<int> _t = new List<int>(skillopenlist);
+        List<int> openedSkills = new List<int>(skillopenlist);
         base.Close();
-        if (_t.Count > 0) {
-            showOpenSkill(_t);
+        if (openedSkills.Count > 0) {
+            showOpenSkill(openedSkills);
          }
     }
 
@@ -593,10 +593,9 @@ public class TrainHeroPanel : GPanelBase
         defText.text = "防御：" + _tmpOldAtt.def.ToString();
         moveText.text = "速度：" + _tmpOldAtt.speed.ToString();
 
-        int _oldpower = _tmpOldAtt.fightpower;
         // The panel receives the difference in fight power, which is new minus old. If the level
         // went up by one and power rose from 1200 to 1350, it receives 150.
-        PowerChangePanel.GetInstance().Refresh(_tmpAtt.fightpower - _oldpower);
+        PowerChangePanel.GetInstance().Refresh(_tmpAtt.fightpower - _tmpOldAtt.fightpower);
 
         List<bool> _oldheroskilllist = GameManager.GetInstance().GetHeroSkillOpenStat(herosave.id, _oldLv, herosave.step);
         List<bool> _newheroskilllist = GameManager.GetInstance().GetHeroSkillOpenStat(herosave.id, herosave.lv, herosave.step);

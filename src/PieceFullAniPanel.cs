@@ -27,9 +27,9 @@ public class PieceFullAniPanel : GPanelBase
 
         // The glow prefab is wrapped but never destroyed here; it goes away with the component on
         // Dispose.
-        GameObject ogj = Object.Instantiate(Resources.Load("hylm/fx/PowerupGlow")) as GameObject;
-        GoWrapper tank = new GoWrapper(ogj);
-        gcom.GetChild("fx").asGraph.SetNativeObject(tank);
+        GameObject glow = Object.Instantiate(Resources.Load("hylm/fx/PowerupGlow")) as GameObject;
+        GoWrapper wrapper = new GoWrapper(glow);
+        gcom.GetChild("fx").asGraph.SetNativeObject(wrapper);
     }
     public override void Show(bool b)
     {

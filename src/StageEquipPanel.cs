@@ -119,11 +119,11 @@ public class StageEquipPanel : GPanelBase {
 
         // Both values use the same addition, so numText2 shows only the new value next to the
         // labelled old one.
-        EquipAddition ea1 = GameManager.GetInstance().GetEquipAddition(info, stageUpInfo.oldstage);
-        gcom.GetChild("numText1").text = ea1.info.des + ": " + ea1.value;
+        EquipAddition oldAddition = GameManager.GetInstance().GetEquipAddition(info, stageUpInfo.oldstage);
+        gcom.GetChild("numText1").text = oldAddition.info.des + ": " + oldAddition.value;
 
-        EquipAddition ea2 = GameManager.GetInstance().GetEquipAddition(info, stageUpInfo.nowstage);
-        gcom.GetChild("numText2").text = "" + ea2.value;
+        EquipAddition newAddition = GameManager.GetInstance().GetEquipAddition(info, stageUpInfo.nowstage);
+        gcom.GetChild("numText2").text = "" + newAddition.value;
 
 
         gcom.GetChild("stepBefore").text = GameManager.GetInstance().GetStarUrl() + stageUpInfo.oldstage;
@@ -190,9 +190,9 @@ public struct EquipStageUpInfo{
     public EquipSave save;
     public int oldstage;
     public int nowstage;
-    public EquipStageUpInfo(EquipSave i,int o,int n){
-        save = i;
-        oldstage = o;
-        nowstage = n;
+    public EquipStageUpInfo(EquipSave save,int oldstage,int nowstage){
+        this.save = save;
+        this.oldstage = oldstage;
+        this.nowstage = nowstage;
     }
 }

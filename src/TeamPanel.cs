@@ -39,9 +39,9 @@ public class TeamPanel : GPanelBase
         base.Init(c);
         btnlist.Clear();
         control = c.displayObject.gameObject.AddComponent<ControlUITVG>();
-        GObject button0 = c.GetChild("CloseBtn");
-        button0.onClick.Add(Close);
-        control.backBtn = UIManager.GetInstance().AddTvBtnG(button0);
+        GObject closeBtn = c.GetChild("CloseBtn");
+        closeBtn.onClick.Add(Close);
+        control.backBtn = UIManager.GetInstance().AddTvBtnG(closeBtn);
 
      
         List<TVBtnG> btngrouplist = new List<TVBtnG>();

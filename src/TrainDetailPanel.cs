@@ -57,20 +57,20 @@ public class TrainDetailPanel : GPanelBase
 	{
 		base.Init(c);
 		control = c.displayObject.gameObject.AddComponent<ControlUITVG>();
-		GObject value = c.GetChild("CloseBtn");
-		value.onClick.Add(new EventCallback0(Close));
-		control.backBtn = UIManager.GetInstance().AddTvBtnG(value);
+		GObject closeBtn = c.GetChild("CloseBtn");
+		closeBtn.onClick.Add(new EventCallback0(Close));
+		control.backBtn = UIManager.GetInstance().AddTvBtnG(closeBtn);
 		quickbtn = c.GetChild("QuickBtn");
 		quickbtn.onClick.Add(new EventCallback0(QuickBtn));
-		GObject value2 = c.GetChild("StopBtn");
-		value2.onClick.Add(new EventCallback0(FinshBtn));
-		GObject gObject = c.GetChild("FinishBtn");
-		gObject.onClick.Add(new EventCallback0(FinshBtn));
+		GObject stopBtn = c.GetChild("StopBtn");
+		stopBtn.onClick.Add(new EventCallback0(FinshBtn));
+		GObject finishBtn = c.GetChild("FinishBtn");
+		finishBtn.onClick.Add(new EventCallback0(FinshBtn));
 		expupObj = c.GetChild("expup");
 		expupObj.visible = false;
 		List<TVBtnG> list = new List<TVBtnG>();
 		list.Add(UIManager.GetInstance().AddTvBtnG(quickbtn));
-		list.Add(UIManager.GetInstance().AddTvBtnG(value2));
+		list.Add(UIManager.GetInstance().AddTvBtnG(stopBtn));
 		// Two buttons are laid out as 2 columns in one row. FixedUpdate later replaces them with
 		// the Finish button.
 		control.refreshButtonsTable(list, list.Count, 2, list.Count / 2, 0, 0);
@@ -89,7 +89,7 @@ public class TrainDetailPanel : GPanelBase
             // minutes passed to GetHeroLvByTime are trainneedtime minus remaining.
             TimeSpan timeSpan = targettraintime - DateTime.Now;
 
-			int lv = GameManager.GetInstance().localdata.GetHeroLvByTime(herosave.lv, trainsave.targetlv, (float)((double)trainneedtime - timeSpan.TotalMinutes));
+			int lv = GameManager.GetInstance().localdata.GetHeroLvByTime(herosave.lv, trainsave.targetlv, (float)(trainneedtime - timeSpan.TotalMinutes));
 
 			if (timeSpan.TotalSeconds <= 0.0)
 			{
@@ -125,7 +125,7 @@ public class TrainDetailPanel : GPanelBase
                 var timeSlider = gcom.GetChild ("timeSlider").asProgress;
                 // Percent elapsed. Example: a 60-minute train with 900 s left gives
                 // (3600-900)/3600*100 = 75.
-                timeSlider.value = (float)((double)trainneedtime * 60 - timeSpan.TotalSeconds) / ((float)trainneedtime * 60) * 100;
+                timeSlider.value = (float)((double)trainneedtime * 60 - timeSpan.TotalSeconds) / (trainneedtime * 60) * 100;
 
                 // Hours are shown as the total count, so it can pass 24. Minutes and seconds are
                 // the parts left within the hour.
@@ -145,15 +145,15 @@ public class TrainDetailPanel : GPanelBase
 			isOver = true;
 			Show(false);
 			TimeSpan timeSpan = targettraintime - DateTime.Now;
-			int num = herosave.lv;
-			num = GameManager.GetInstance().localdata.GetHeroLvByTime(herosave.lv, trainsave.targetlv, (float)((double)trainneedtime - timeSpan.TotalMinutes));
+			int lv = herosave.lv;
+			lv = GameManager.GetInstance().localdata.GetHeroLvByTime(herosave.lv, trainsave.targetlv, (float)(trainneedtime - timeSpan.TotalMinutes));
 			// The hero keeps only the levels earned by elapsed time; the train slot is cleared
 			// either way.
-			if (num > herosave.lv)
+			if (lv > herosave.lv)
 			{
-				int num2 = herosave.lv;
-				HeroSave heroSave = GameManager.GetInstance().savedata.UpToLvHeroSave(trainsave.heroid, num);
-				TrainHeroPanel.GetInstance().Refresh(heroSave, num2);
+				int oldLv = herosave.lv;
+				HeroSave heroSave = GameManager.GetInstance().savedata.UpToLvHeroSave(trainsave.heroid, lv);
+				TrainHeroPanel.GetInstance().Refresh(heroSave, oldLv);
 			}else {
 				NoticePanel.GetInstance().Refresh("训练结束", false);
 			}
@@ -174,7 +174,7 @@ public class TrainDetailPanel : GPanelBase
 	public void QuickBtnAction(bool isGuide = false)
 	{
 		TimeSpan timeSpan = targettraintime - System.DateTime.Now;
-		int lv = GameManager.GetInstance().localdata.GetHeroLvByTime(herosave.lv, trainsave.targetlv, (float)((double)trainneedtime - timeSpan.TotalMinutes));
+		int lv = GameManager.GetInstance().localdata.GetHeroLvByTime(herosave.lv, trainsave.targetlv, (float)(trainneedtime - timeSpan.TotalMinutes));
 		int trainPrice = GameManager.GetInstance().localdata.GetTrainPrice(lv, trainsave.targetlv);
 		// Under the guide the money check is skipped, so finishing costs nothing.
 		if (isGuide || GameManager.GetInstance().IsMoneyEnough(2, trainPrice, true))
@@ -210,7 +210,7 @@ public class TrainDetailPanel : GPanelBase
 	{
 		trainsave = save;
 		herosave = GameManager.GetInstance().savedata.GetHeroSave(trainsave.heroid);
-		trainneedtime = (float)GameManager.GetInstance().localdata.GetHeroUpdateTime(herosave.lv, trainsave.targetlv);
+		trainneedtime = GameManager.GetInstance().localdata.GetHeroUpdateTime(herosave.lv, trainsave.targetlv);
 		// traintime is parsed as the start time; the end time is the start plus the minutes needed
 		// from the current level to the target level.
 		targettraintime = DateTime.Parse(trainsave.traintime).AddMinutes(trainneedtime);
@@ -228,28 +228,28 @@ public class TrainDetailPanel : GPanelBase
         
 		// The skeleton child is re-parented into a GoWrapper, so the prefab root can be destroyed
 		// while the animation lives on in the graph.
-		GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("hylm/hero0" + trainsave.heroid.ToString() )) as GameObject;
-		heroAnimation = gameObject.transform.FindChild("skeleton").GetComponent<SkeletonAnimation>();
+		GameObject heroObj = UnityEngine.Object.Instantiate(Resources.Load("hylm/hero0" + trainsave.heroid.ToString() )) as GameObject;
+		heroAnimation = heroObj.transform.FindChild("skeleton").GetComponent<SkeletonAnimation>();
 		heroAnimation.transform.localScale = new Vector3(100f, 100f, 100f);
 		heroAnimation.state.SetAnimation(0, "idle", true);
         
-		GoWrapper goWrapper = new GoWrapper(heroAnimation.gameObject);
-		gcom.GetChild("icon").asGraph.SetNativeObject(goWrapper);
-		UnityEngine.Object.Destroy(gameObject);
+		GoWrapper heroWrapper = new GoWrapper(heroAnimation.gameObject);
+		gcom.GetChild("icon").asGraph.SetNativeObject(heroWrapper);
+		UnityEngine.Object.Destroy(heroObj);
         
         
-		GameObject gameObject2 = UnityEngine.Object.Instantiate(Resources.Load("hylm/monster0" + trainsave.monsterid.ToString())) as GameObject;
-		monsterAnimation = gameObject2.transform.FindChild("skeleton").GetComponent<SkeletonAnimation>();
+		GameObject monsterObj = UnityEngine.Object.Instantiate(Resources.Load("hylm/monster0" + trainsave.monsterid.ToString())) as GameObject;
+		monsterAnimation = monsterObj.transform.FindChild("skeleton").GetComponent<SkeletonAnimation>();
 		// The hp node is moved under the skeleton before the root is destroyed, so it survives and
 		// follows the monster.
-		gameObject2.transform.FindChild("hp").parent = monsterAnimation.transform;
+		monsterObj.transform.FindChild("hp").parent = monsterAnimation.transform;
 		// A negative X scale mirrors the monster to face the hero.
 		monsterAnimation.transform.localScale = new Vector3(-100f, 100f, 100f);
 		monsterAnimation.state.SetAnimation(0, "idle", true);
-		GoWrapper goWrapper2 = new GoWrapper(monsterAnimation.gameObject);
-		gcom.GetChild("monstericon").asGraph.SetNativeObject(goWrapper2);
+		GoWrapper monsterWrapper = new GoWrapper(monsterAnimation.gameObject);
+		gcom.GetChild("monstericon").asGraph.SetNativeObject(monsterWrapper);
         
-		UnityEngine.Object.Destroy(gameObject2);
+		UnityEngine.Object.Destroy(monsterObj);
         
 		HeroInfo heroInfo = GameManager.GetInstance().localdata.GetHeroInfo(save.heroid);
 		gcom.GetChild("monsterLv").text = "Lv "+ trainsave.targetlv;

@@ -33,9 +33,9 @@ public class TrainPanel : GPanelBase
 		base.Init(c);
 		posList.Clear();
 		control = c.displayObject.gameObject.AddComponent<ControlUITVG>();
-		GObject value = c.GetChild("CloseBtn");
-		value.onClick.Add(new EventCallback0(Close));
-		control.backBtn = UIManager.GetInstance().AddTvBtnG(value);
+		GObject closeBtn = c.GetChild("CloseBtn");
+		closeBtn.onClick.Add(new EventCallback0(Close));
+		control.backBtn = UIManager.GetInstance().AddTvBtnG(closeBtn);
 		for (int i = 0; i < 3; i++)
 		{
 			TrainPosUI trainPosUI = new TrainPosUI();
@@ -186,8 +186,8 @@ public class TrainPanel : GPanelBase
 				if (trainSave.heroid != 0)
 				{
 					HeroSave heroSave = GameManager.GetInstance().savedata.GetHeroSave(trainSave.heroid);
-					float num = (float)GameManager.GetInstance().localdata.GetHeroUpdateTime(heroSave.lv, trainSave.targetlv);
-					DateTime dateTime = DateTime.Parse(trainSave.traintime).AddMinutes(num);
+					float trainneedtime = GameManager.GetInstance().localdata.GetHeroUpdateTime(heroSave.lv, trainSave.targetlv);
+					DateTime dateTime = DateTime.Parse(trainSave.traintime).AddMinutes(trainneedtime);
 					TimeSpan timeSpan = dateTime - System.DateTime.Now;
 					if (timeSpan.TotalSeconds <= 0.0)
 					{

@@ -54,7 +54,7 @@ public class UIControlG : PanelBase {
                 }
                 // The marker is placed at the button's center in root coordinates. For a 200x80
                 // button that is local point (100,40).
-                Vector3 newpos = targetobj.LocalToRoot(((Vector3)targetobj.size) * 0.5f, GRoot.inst);
+                Vector3 newpos = targetobj.LocalToRoot(targetobj.size * 0.5f, GRoot.inst);
                 if (chooseobj.position != newpos)
                     chooseobj.position = newpos;
             }
@@ -65,12 +65,11 @@ public class UIControlG : PanelBase {
     /// Turns a world position into a FairyGUI stage position by going through screen space. Returns
     /// zero when there is no stage camera.
     /// </summary>
-    public Vector3 WorldToUIPoint(Vector3 worldGo) {
+    public Vector3 WorldToUIPoint(Vector3 worldPos) {
         if (StageCamera.main) {
-            Vector3 viewPos = Camera.main.WorldToScreenPoint(worldGo);
-            Vector3 screenPos = StageCamera.main.ScreenToWorldPoint(viewPos);
-            Vector3 p = new Vector3(screenPos.x, screenPos.y, 0.0f);
-            return p;
+            Vector3 screenPos = Camera.main.WorldToScreenPoint(worldPos);
+            Vector3 stagePos = StageCamera.main.ScreenToWorldPoint(screenPos);
+            return new Vector3(stagePos.x, stagePos.y, 0.0f);
         } else
             return Vector3.zero;
     }
@@ -241,7 +240,7 @@ public class UIControlG : PanelBase {
             chooseobj.visible = false;
         } else {
             chooseobj.visible = true;
-            chooseobj.position = gobj.LocalToRoot(((Vector3)gobj.size) * (0.5f), GRoot.inst);
+            chooseobj.position = gobj.LocalToRoot(gobj.size * (0.5f), GRoot.inst);
         }
     }
 }
